@@ -870,7 +870,7 @@ public class CarController : MonoBehaviour {
 			soundController.setCarEngineSoundPitch((float)currentRPM / maxRPM + 1 + cachedCarData.enginePitchModifier);
 			handleSkid();
 			
-			if (ApplicationController.gameType == GameType.STORY && ApplicationController.laneType == LaneType.TWOLANES)
+			if (ApplicationController.gameType == GameType.STANDARD && ApplicationController.laneType == LaneType.TWOLANES)
             {
 				if (carTransform.position.x < -0.5f)
                 {

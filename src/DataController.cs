@@ -419,17 +419,13 @@ public class DataController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This reads and writes the same "tutorialControls" key as the controls tutorial, so setting
-    /// either flag also changes the other after a reload.
-    /// </summary>
     public bool shouldDisplayTutorialForHighSpeed
     {
         get
         {
             if (_shouldDisplayTutorialForHighSpeed == null)
             {
-                _shouldDisplayTutorialForHighSpeed = ObscuredPrefs.GetBool("tutorialControls", true);
+                _shouldDisplayTutorialForHighSpeed = ObscuredPrefs.GetBool("tutorialHighSpeed", true);
             }
             return (bool)_shouldDisplayTutorialForHighSpeed;
         }
@@ -438,7 +434,7 @@ public class DataController : MonoBehaviour
             if (_shouldDisplayTutorialForHighSpeed != value)
             {
                 _shouldDisplayTutorialForHighSpeed = value;
-                ObscuredPrefs.SetBool("tutorialControls", (bool)_shouldDisplayTutorialForHighSpeed);
+                ObscuredPrefs.SetBool("tutorialHighSpeed", (bool)_shouldDisplayTutorialForHighSpeed);
             }
         }
     }

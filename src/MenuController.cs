@@ -10,7 +10,8 @@ public enum MenuState
     PLAYNOWSCREEN,
     CARSELECT,
     LEVELSELECT,
-    MODESELECT
+    MODESELECT,
+    INGAME
 }
 
 public enum TaskAfterSignIn

@@ -35,7 +35,7 @@ public class PauseController : MonoBehaviour
 	{
         isOpen = true;
         // The wrong-lane row appears only when the lane mode can produce wrong-lane points.
-        if (ApplicationController.laneType == LaneType.NO_WRONG_LANE)
+        if (ApplicationController.laneType == LaneType.ONE_WAY)
         {
             wrongLaneRowGO.SetActive(false);
         } else {

@@ -62,7 +62,8 @@ public enum AudioType
 	HIT,
 	SKID,
 	MUZZLE,
-	NEAR_PASS
+	NEAR_PASS,
+	HORN
 }
 
 /// <summary>

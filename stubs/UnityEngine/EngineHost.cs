@@ -61,15 +61,20 @@ namespace UnityEngine
 			}
 		}
 
-		// OnApplicationPause(paused) to every script on an active object.
-		public static void Pause(bool paused)
+		// The player leaves the app and comes back that much real time later: OnApplicationPause(true), then (false), to
+		// every script on an active object.
+		public static void Away(double seconds)
 		{
-			foreach (Component c in Engine.components.ToArray())
+			foreach (bool paused in new[] { true, false })
 			{
-				if (Engine.Live(c) && c.awoken && c.go.activeInHierarchy)
+				foreach (Component c in Engine.components.ToArray())
 				{
-					Engine.Send(c, "OnApplicationPause", new object[] { paused });
+					if (Engine.Live(c) && c.awoken && c.go.activeInHierarchy)
+					{
+						Engine.Send(c, "OnApplicationPause", new object[] { paused });
+					}
 				}
+				Time.realtimeExact += paused ? seconds : 0d;
 			}
 		}
 

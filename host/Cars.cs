@@ -1,0 +1,54 @@
+// The cars as the inspector holds them on ApplicationController.cars. golf_r4 comes first: lastSelectedCarIndex starts
+// at 0 and DataController.isCarPurchased counts golf_r4 as owned, so a new player has it (its price still sets its
+// upgrade prices). mustang_gt is the starter pack's car (settings.json), audi_r8 the pass-code free car.
+// Decal folder "0" is no decal; the races use the "lowpoly" tires (CarData.lowPolyTires), the garage these.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Cars
+{
+	public static readonly string[] models = { "golf_r4", "viper_gts", "audi_r8", "mustang_gt" };
+
+	public static List<CarData> List()
+	{
+		return new List<CarData>
+		{
+			Car("golf_r4", 10000, false, 140f, 60f, 80f, 12f, 5, 1, 0f,
+				Colors(Color.white, Color.red, new Color(0.1f, 0.3f, 0.9f), Color.black), Decals("0", "stripes"), Tires("stock", "sport")),
+			Car("viper_gts", 45000, false, 170f, 75f, 90f, 16f, 6, 2, 0.1f,
+				Colors(Color.red, Color.yellow, Color.black, new Color(0.1f, 0.3f, 0.9f)), Decals("0", "stripes", "flames"), Tires("stock", "sport", "chrome")),
+			Car("audi_r8", 80000, true, 190f, 85f, 100f, 20f, 6, 3, 0.2f,
+				Colors(Color.white, Color.black, new Color(0.6f, 0.6f, 0.6f)), Decals("0", "stripes", "flames"), Tires("stock", "sport", "chrome")),
+			Car("mustang_gt", 60000, true, 180f, 70f, 95f, 18f, 6, 4, -0.1f,
+				Colors(new Color(1f, 0.5f, 0f), Color.black, Color.white, Color.red), Decals("0", "stripes"), Tires("stock", "chrome")),
+		};
+	}
+
+	private static CarData Car(string model, int price, bool extraLife, float maxSpeed, float braking, float handling, float acceleration,
+		int maxUpgrades, int engineSound, float pitch, CarColor[] colors, CarDecal[] decals, CarTire[] tires)
+	{
+		return new CarData
+		{
+			model = model, price = price, hasExtraLife = extraLife,
+			maxSpeed = maxSpeed, braking = braking, handling = handling, acceleration = acceleration,
+			maxSpeedMaxUpgrades = maxUpgrades, brakingMaxUpgrades = maxUpgrades, handlingMaxUpgrades = maxUpgrades, accelerationMaxUpgrades = maxUpgrades,
+			engineSoundID = engineSound, enginePitchModifier = pitch,
+			availableColors = colors, availableDecals = decals, availableTires = tires
+		};
+	}
+
+	private static CarColor[] Colors(params Color[] colors)
+	{
+		return System.Array.ConvertAll(colors, c => new CarColor { color = c });
+	}
+
+	private static CarDecal[] Decals(params string[] folders)
+	{
+		return System.Array.ConvertAll(folders, f => new CarDecal { folder = f });
+	}
+
+	private static CarTire[] Tires(params string[] folders)
+	{
+		return System.Array.ConvertAll(folders, f => new CarTire { folder = f });
+	}
+}

@@ -1,0 +1,299 @@
+// The `game` scene as the editor's scene would hold it: the race controllers, the main camera with a preset per
+// CameraMode, the race sounds, the plate camera, and the race UI (HUD with the controls, pause, game over, free-ride
+// settings, tutorials, settings, popup, loading). The components GameController.carReady enables start disabled and
+// closed panels start inactive; the theme, traffic and car come from the prefabs when GameController starts.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using B = Build;
+
+public static class GameScene
+{
+	private static readonly float[] lanes = { -5.25f, -1.75f, 1.75f, 5.25f };
+
+	public static void Build()
+	{
+		// The data controller lives in each scene unless the menu's came along.
+		if (Object.FindObjectOfType<DataController>() == null)
+		{
+			B.Script<DataController>("DataController");
+		}
+		B.Script<GameController>("GameController");
+		MainCamera();
+		Sounds();
+		ExtraTimes();
+		PlateRenderer plate = B.Add<PlateRenderer>(B.Node("PlateRenderer"));
+		plate.transform.position = new Vector3(0f, -100f, 0f);
+		plate.plateCamera = plate.gameObject.AddComponent<Camera>();
+		plate.euMembers = new List<string> { "AT", "BE", "BG", "CY", "CZ", "DE", "DK", "EE", "ES", "FI", "FR", "GR", "HR", "HU", "IE", "IT", "LT", "LU", "LV", "MT", "NL", "PL", "PT", "RO", "SE", "SI", "SK" };
+		Transform canvas = B.Ui("Canvas").transform;
+		InputController input = B.Script<InputController>("InputController", canvas);
+		Hud(canvas, input);
+		Panels(canvas, input);
+		Dialogs(canvas);
+		B.WireAll();
+	}
+
+	// Gives each named field of the script a new child of `parent` named after it, holding the field's component (a
+	// GameObject field gets the child itself); returns the last child.
+	private static GameObject Under(Component script, Transform parent, params string[] fields)
+	{
+		GameObject go = null;
+		foreach (string name in fields)
+		{
+			FieldInfo f = script.GetType().GetField(name);
+			go = B.Ui(name, parent);
+			f.SetValue(script, f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(RectTransform) ? go.transform : (object)go.AddComponent(f.FieldType));
+		}
+		return go;
+	}
+
+	// A pedal or steer button: held from one press to the next (a player here has no finger to keep on it).
+	private static Image Hold(Transform parent, string label, UnityAction press, UnityAction release, System.Func<bool> isHeld = null)
+	{
+		bool held = false;
+		isHeld = isHeld ?? (() => held);
+		Button button = B.Button(parent, label, () => { held = !isHeld(); (held ? press : release)(); });
+		return button.gameObject.AddComponent<Image>();
+	}
+
+	private static CameraSettings Preset(CameraMode mode, float height, float offsetZ, float angle, float fov, bool fixedAngle, bool onCar, bool fog, float carRotation)
+	{
+		return new CameraSettings { name = mode.ToString().ToLower(), mode = mode, height = height, offsetZ = offsetZ, angle = angle, fov = fov, fixedAngle = fixedAngle, carDependentPosition = onCar, fog = fog, carRotationMultiplier = carRotation };
+	}
+
+	// The chase camera (its angle eases from 28 down to 25.5 with speed), the hood camera at the car's own offsets,
+	// the top camera, the orbit camera and the steep slow-motion view.
+	private static void MainCamera()
+	{
+		GameObject go = B.Node("Main Camera");
+		go.tag = "MainCamera";
+		go.transform.position = new Vector3(0f, 4.2f, -8f);
+		go.transform.eulerAngles = new Vector3(28f, 0f, 0f);
+		CameraController cameraController = B.Add<CameraController>(go);
+		cameraController.enabled = false;
+		cameraController.cam = go.AddComponent<Camera>();
+		cameraController.skyboxGO = B.Node("skybox", go.transform, false);
+		cameraController.skyboxGO.AddComponent<MeshRenderer>();
+		cameraController.starterAnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+		cameraController.cameraNearLimit = -15f;
+		cameraController.cameraFarLimit = 92f;
+		cameraController.cameraSettings = new[]
+		{
+			Preset(CameraMode.BACK, 4.2f, -8f, 28f, 60f, false, false, true, 1f),
+			Preset(CameraMode.HOOD, 1.2f, 0.2f, 4f, 65f, true, true, true, 0.4f),
+			Preset(CameraMode.TOP, 9.6f, -11f, 40f, 55f, true, false, false, 1f),
+			Preset(CameraMode.ORBIT, 6f, -10f, 25f, 55f, true, false, true, 1f),
+			Preset(CameraMode.SLOWMOTION, 18f, -6f, 72f, 45f, true, false, false, 1f)
+		};
+	}
+
+	private static AudioSource Source(Component owner, string name)
+	{
+		AudioSource source = B.Node(name, owner.transform).AddComponent<AudioSource>();
+		source.loop = true;
+		source.playOnAwake = false;
+		return source;
+	}
+
+	// A pool of two clips for each sound the race plays.
+	private static void Sounds()
+	{
+		SoundController sound = B.Add<SoundController>(B.Node("SoundController"));
+		sound.enabled = false;
+		sound.audioCarEngine = Source(sound, "audioCarEngine");
+		sound.audioCarBrake = Source(sound, "audioCarBrake");
+		sound.audioMusic = Source(sound, "audioMusic");
+		sound.musicSounds = new[] { B.Clip("race_music_1", 150f), B.Clip("race_music_2", 150f) };
+		List<AudioPool> pools = new List<AudioPool>();
+		foreach (AudioType type in System.Enum.GetValues(typeof(AudioType)))
+		{
+			string name = type.ToString().ToLower();
+			pools.Add(new AudioPool { name = name, type = type, clips = new[] { B.Clip(name + "_1", 1f), B.Clip(name + "_2", 1f) }, minInterval = 0.05f });
+		}
+		sound.pool = pools.ToArray();
+	}
+
+	// The time-attack strips: a stretchable mesh each, parked behind the start until placed.
+	private static void ExtraTimes()
+	{
+		ExtraTimeController extra = B.Add<ExtraTimeController>(B.Node("ExtraTimeController"));
+		extra.enabled = false;
+		extra.lanePositions = lanes;
+		extra.extraTimes = new List<ExtraTime>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject strip = B.Node("extraTime" + i, extra.transform);
+			strip.transform.position = new Vector3(0f, 0f, -2000f);
+			strip.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "extraTime", vertices = new Vector3[12], uv = new Vector2[12] };
+			strip.AddComponent<MeshRenderer>();
+			ExtraTime et = strip.AddComponent<ExtraTime>();
+			et.enabled = false;
+			extra.extraTimes.Add(et);
+		}
+	}
+
+	// The HUD: distance or time left, score and multiplier, speed, the countdown, near-pass texts, warnings, cracked
+	// glass, and the controls (pedals, pause, slow motion, and the steering widget of each control mode).
+	private static void Hud(Transform canvas, InputController input)
+	{
+		InGameController hud = B.Script<InGameController>("InGameController", canvas);
+		hud.enabled = false;
+		hud.container = B.Ui("HUD", hud.transform);
+		Transform c = hud.container.transform;
+		Under(hud, c, "distanceBGSprite", "distanceAmountLabel", "distanceUnitLabel", "timeLeftBGSprite", "timeLeftAmountLabel", "timeLeftBGMask", "extraTimeAnimationSprite",
+			"scoreBG", "scoreLabel", "scoreMultiplierBG", "scoreMultiplierLabel", "scoreMultiplierPercent", "speedAmountLabel", "timerLabel");
+		hud.distanceUnitLabel.text = "KM";
+		B.Label(c, "speedUnitLabel", "KM/H");
+		hud.timeLeftBGMask.enabled = hud.extraTimeAnimationSprite.enabled = hud.timerLabel.enabled = false;
+		hud.scoreMultiplierBG.enabled = hud.scoreMultiplierLabel.enabled = hud.scoreMultiplierPercent.enabled = false;
+		Under(hud, c, "brokenGlassLeftGO", "brokenGlassRightGO", "notificationForHighSpeedGO", "notificationForWrongLaneGO");
+		foreach (GameObject go in new[] { hud.brokenGlassLeftGO, hud.brokenGlassRightGO, hud.notificationForHighSpeedGO, hud.notificationForWrongLaneGO })
+		{
+			go.SetActive(false);
+		}
+		hud.brokenGlassLeftGO.AddComponent<RawImage>().material = new Material(Shader.Find("Custom/BrokenGlass"));
+		hud.brokenGlassRightGO.AddComponent<RawImage>().material = new Material(Shader.Find("Custom/BrokenGlass"));
+		Under(hud, hud.notificationForHighSpeedGO.transform, "notificationForHighSpeedText");
+		Under(hud, hud.notificationForWrongLaneGO.transform, "notificationForWrongLaneText");
+		Under(hud, c, "nearPassContainer");
+		hud.nearPassContainer.sizeDelta = new Vector2(1280f, 720f);
+		hud.nearPassTexts = B.Many<Text>(hud.nearPassContainer, "nearPassText", 4);
+		foreach (Text text in hud.nearPassTexts)
+		{
+			text.gameObject.AddComponent<Shadow>();
+			text.enabled = false;
+		}
+		hud.nearPassPositions = new[] { new Vector2(240f, 220f), new Vector2(520f, 220f), new Vector2(760f, 220f), new Vector2(1040f, 220f) };
+		hud.gasPedalSprite = Hold(c, "Gas", input.buttonGasPressed, input.buttonGasReleased, () => InputController.isGasPressed);
+		hud.brakePedalSprite = Hold(c, "Brake", input.buttonBrakePressed, input.buttonBrakeReleased, () => InputController.isBrakePressed);
+		B.Button(c, "Pause", input.buttonPauseClicked);
+		B.Button(c, "Slow Motion", input.buttonSlowmotionClicked);
+		input.steerButtonsGO = B.Ui("steerButtons", c);
+		Hold(input.steerButtonsGO.transform, "Left", input.buttonLeftPressed, input.buttonLeftReleased);
+		Hold(input.steerButtonsGO.transform, "Right", input.buttonRightPressed, input.buttonRightReleased);
+		input.steeringWheelGO = B.Ui("steeringWheel", c);
+		input.steeringWheelGO.AddComponent<Camera>();
+		SteeringWheel wheel = input.steeringWheelGO.AddComponent<SteeringWheel>();
+		wheel.wheelTransform = B.Node("wheel", input.steeringWheelGO.transform).transform;
+		wheel.wheelTransform.localPosition = new Vector3(0f, 0f, 5f);
+		input.joystickGO = B.Ui("joystick", c);
+		B.Ui("stick", input.joystickGO.transform).AddComponent<Image>();
+	}
+
+	// Pause, game over, free-ride settings and the tutorials, each closed.
+	private static void Panels(Transform canvas, InputController input)
+	{
+		PauseController pause = B.Script<PauseController>("PauseController", canvas);
+		Transform c = (pause.container = B.Ui("Pause", pause.transform, false)).transform;
+		B.Label(c, "title", "PAUSED");
+		Under(pause, c, "scorePointsLabel", "distancePointsLabel", "nearpassPointsLabel", "highspeedPointsLabel", "wrongLaneRowGO");
+		Under(pause, pause.wrongLaneRowGO.transform, "wronglanePointsLabel");
+		B.Button(c, "Resume", input.buttonResumeClicked);
+		B.Button(c, "Restart", input.buttonRestartClicked);
+		B.Button(c, "Settings", input.buttonSettingsClicked);
+		B.Button(c, "Home", input.buttonHomeClicked);
+
+		GameOverController over = B.Script<GameOverController>("GameOverController", canvas);
+		over.enabled = false;
+		c = (over.container = B.Ui("GameOver", over.transform, false)).transform;
+		B.Label(c, "title", "GAME OVER");
+		Under(over, c, "scorePointsLabel", "scoreCoinsLabel", "distancePointsLabel", "distanceCoinsLabel", "nearpassPointsLabel", "nearpassCoinsLabel",
+			"highspeedPointsLabel", "highspeedCoinsLabel", "wrongLaneRowGO");
+		Under(over, over.wrongLaneRowGO.transform, "wronglanePointsLabel", "wronglaneCoinsLabel");
+		Under(over, c, "totalCoinsLabel", "newHighScore");
+		over.coinLabels = new[] { over.scoreCoinsLabel, over.distanceCoinsLabel, over.nearpassCoinsLabel, over.highspeedCoinsLabel, over.wronglaneCoinsLabel, over.totalCoinsLabel };
+		over.newHighScore.text = "NEW RECORD!";
+		over.newHighScore.enabled = false;
+		B.Button(c, "Restart", input.buttonRestartClicked);
+		B.Button(c, "High Scores", input.buttonHighScoresClicked);
+		B.Button(c, "Home", input.buttonHomeClicked);
+
+		FreeModeSettingsController free = B.Script<FreeModeSettingsController>("FreeModeSettingsController", canvas);
+		c = (free.container = B.Ui("FreeMode", free.transform, false)).transform;
+		B.Label(c, "title", "FREE RIDE");
+		Under(free, c, "densitySlider", "speedSlider");
+		B.Label(free.densitySlider.transform, "Label", "Traffic density");
+		B.Label(free.speedSlider.transform, "Label", "Traffic speed");
+		free.densitySlider.onValueChanged.AddListener(free.densityChanged);
+		free.speedSlider.onValueChanged.AddListener(free.speedChanged);
+		B.Button(c, "Start", free.buttonCloseClicked);
+
+		TutorialController tutorial = B.Script<TutorialController>("TutorialController", canvas);
+		string[] texts = { "Tilt your phone to steer. Hold the gas pedal to speed up.", "Drive over 100 km/h for bonus points.", "Tap slow motion to squeeze through traffic." };
+		GameObject[] panels = { Under(tutorial, tutorial.transform, "controlsPanel"), Under(tutorial, tutorial.transform, "highSpeedPanel"), Under(tutorial, tutorial.transform, "slowMotionPanel") };
+		for (int i = 0; i < panels.Length; i++)
+		{
+			panels[i].SetActive(false);
+			B.Label(panels[i].transform, "message", texts[i]);
+			B.Button(panels[i].transform, "OK", tutorial.buttonCloseClicked);
+		}
+	}
+
+	// A checkbox row: a button labelled with the setting flips it.
+	private static Checkbox Check(Transform parent, string label, UnityAction<bool> changed)
+	{
+		GameObject go = B.Ui(label.ToLower(), parent);
+		Checkbox box = go.AddComponent<Checkbox>();
+		box.checkmarkGO = B.Ui("checkmark", go.transform);
+		box.onValueChanged.AddListener(changed);
+		B.Button(go.transform, label, box.buttonClicked);
+		return box;
+	}
+
+	// A select row: "Label <" and "Label >" step through the options (labelled as in the menu's settings).
+	private static SelectBox Select(Transform parent, string label, UnityAction<string> changed, params string[] options)
+	{
+		GameObject go = B.Ui(label.ToLower(), parent);
+		SelectBox box = go.AddComponent<SelectBox>();
+		box.options = new List<string>(options);
+		box.valueLabel = B.Label(go.transform, "value", "");
+		box.onValueChanged.AddListener(changed);
+		B.Button(go.transform, label + " <", box.buttonPreviousClicked);
+		B.Button(go.transform, label + " >", box.buttonNextClicked);
+		return box;
+	}
+
+	// The settings (opened from the pause), the popup with its pool of buttons and the loading overlay.
+	private static void Dialogs(Transform canvas)
+	{
+		SettingsController settings = B.Script<SettingsController>("SettingsController", canvas);
+		Transform c = (settings.container = B.Ui("Settings", settings.transform, false)).transform;
+		B.Label(c, "title", "SETTINGS");
+		settings.sfxToggle = Check(c, "Sound Effects", settings.sfxChanged);
+		settings.musicToggle = Check(c, "Music", settings.musicChanged);
+		settings.controlList = Select(c, "Control", settings.controlChanged, "gyro", "buttons", "wheel", "joystick");
+		settings.cameraList = Select(c, "Camera", settings.cameraChanged, "back", "hood", "top");
+		settings.accelerationList = Select(c, "Acceleration", settings.accelerationChanged, "manuel", "auto");
+		settings.qualityList = Select(c, "Quality", settings.qualityChanged, "low", "medium", "high");
+		settings.languageList = Select(c, "Language", settings.languageChanged);
+		Under(settings, c, "sensitivitySlider");
+		settings.sensitivitySlider.minValue = 1f;
+		settings.sensitivitySlider.maxValue = 10f;
+		settings.sensitivitySlider.onValueChanged.AddListener(settings.sensitivityChanged);
+		settings.resetButton = B.Button(c, "Reset Game", settings.buttonResetGameClicked).gameObject;
+		settings.signOutButton = B.Button(c, "Sign Out", settings.buttonSignoutClicked).gameObject;
+		settings.cloudSaveButton = B.Button(c, "Cloud Save", settings.buttonCloudClicked).gameObject;
+		B.Button(c, "Close", settings.buttonCloseClicked);
+
+		PopupController popup = B.Script<PopupController>("PopupController", canvas);
+		c = (popup.container = B.Ui("Popup", popup.transform, false).transform);
+		Under(popup, c, "titleLabel", "messageLabel");
+		popup.yellowSprite = Sprite.Create(new Texture2D(1, 1) { name = "button_yellow" }, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+		popup.graySprite = Sprite.Create(new Texture2D(1, 1) { name = "button_gray" }, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+		popup.usableButtons = new List<PopupButton>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject go = B.Ui("button" + i, c, false);
+			go.AddComponent<Button>();
+			popup.usableButtons.Add(new PopupButton { gameObject = go, buttonSprite = go.AddComponent<Image>(), buttonLabel = B.Label(go.transform, "Label", "") });
+		}
+		B.Button(c, "X", popup.buttonCloseClicked);
+
+		LoadingController loading = B.Script<LoadingController>("LoadingController", canvas);
+		loading.container = B.Ui("Loading", loading.transform, false);
+		B.Label(loading.container.transform, "label", "Loading...");
+	}
+}

@@ -1,0 +1,12 @@
+// The two scenes as the player registers them (the main menu first), and the prefabs and art Resources.Load asks for.
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		Prefabs.Register();
+		EngineHost.RegisterScene("mainmenu", MenuScene.Build);
+		EngineHost.RegisterScene("game", GameScene.Build);
+	}
+}

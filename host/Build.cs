@@ -105,7 +105,7 @@ public static class Build
 			{
 				f.SetValue(c, Activator.CreateInstance(t));
 			}
-			else if (t.IsClass && t.IsSerializable && t.Assembly == typeof(GameController).Assembly && !typeof(Component).IsAssignableFrom(t))
+			else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly == typeof(GameController).Assembly && !typeof(Component).IsAssignableFrom(t))
 			{
 				f.SetValue(c, Activator.CreateInstance(t));
 			}

@@ -223,7 +223,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(source.GetType(), stop))
 			{
 				object value;
-				if (!f.IsNotSerialized && TryCopy(f.GetValue(source), map, out value))
+				if (!f.IsDefined(typeof(NonSerializedAttribute), false) && TryCopy(f.GetValue(source), map, out value))
 				{
 					f.SetValue(target, value);
 				}

@@ -32,7 +32,9 @@ public static class GameScene
 		InputController input = B.Script<InputController>("InputController", canvas);
 		Hud(canvas, input);
 		Panels(canvas, input);
-		Dialogs(canvas);
+		Dialogs.Settings(canvas);
+		Dialogs.Popup(canvas);
+		Dialogs.Loading(canvas);
 		B.WireAll();
 	}
 
@@ -230,70 +232,5 @@ public static class GameScene
 			B.Label(panels[i].transform, "message", texts[i]);
 			B.Button(panels[i].transform, "OK", tutorial.buttonCloseClicked);
 		}
-	}
-
-	// A checkbox row: a button labelled with the setting flips it.
-	private static Checkbox Check(Transform parent, string label, UnityAction<bool> changed)
-	{
-		GameObject go = B.Ui(label.ToLower(), parent);
-		Checkbox box = go.AddComponent<Checkbox>();
-		box.checkmarkGO = B.Ui("checkmark", go.transform);
-		box.onValueChanged.AddListener(changed);
-		B.Button(go.transform, label, box.buttonClicked);
-		return box;
-	}
-
-	// A select row: "Label <" and "Label >" step through the options (labelled as in the menu's settings).
-	private static SelectBox Select(Transform parent, string label, UnityAction<string> changed, params string[] options)
-	{
-		GameObject go = B.Ui(label.ToLower(), parent);
-		SelectBox box = go.AddComponent<SelectBox>();
-		box.options = new List<string>(options);
-		box.valueLabel = B.Label(go.transform, "value", "");
-		box.onValueChanged.AddListener(changed);
-		B.Button(go.transform, label + " <", box.buttonPreviousClicked);
-		B.Button(go.transform, label + " >", box.buttonNextClicked);
-		return box;
-	}
-
-	// The settings (opened from the pause), the popup with its pool of buttons and the loading overlay.
-	private static void Dialogs(Transform canvas)
-	{
-		SettingsController settings = B.Script<SettingsController>("SettingsController", canvas);
-		Transform c = (settings.container = B.Ui("Settings", settings.transform, false)).transform;
-		B.Label(c, "title", "SETTINGS");
-		settings.sfxToggle = Check(c, "Sound Effects", settings.sfxChanged);
-		settings.musicToggle = Check(c, "Music", settings.musicChanged);
-		settings.controlList = Select(c, "Control", settings.controlChanged, "gyro", "buttons", "wheel", "joystick");
-		settings.cameraList = Select(c, "Camera", settings.cameraChanged, "back", "hood", "top");
-		settings.accelerationList = Select(c, "Acceleration", settings.accelerationChanged, "manuel", "auto");
-		settings.qualityList = Select(c, "Quality", settings.qualityChanged, "low", "medium", "high");
-		settings.languageList = Select(c, "Language", settings.languageChanged);
-		Under(settings, c, "sensitivitySlider");
-		settings.sensitivitySlider.minValue = 1f;
-		settings.sensitivitySlider.maxValue = 10f;
-		settings.sensitivitySlider.onValueChanged.AddListener(settings.sensitivityChanged);
-		settings.resetButton = B.Button(c, "Reset Game", settings.buttonResetGameClicked).gameObject;
-		settings.signOutButton = B.Button(c, "Sign Out", settings.buttonSignoutClicked).gameObject;
-		settings.cloudSaveButton = B.Button(c, "Cloud Save", settings.buttonCloudClicked).gameObject;
-		B.Button(c, "Close", settings.buttonCloseClicked);
-
-		PopupController popup = B.Script<PopupController>("PopupController", canvas);
-		c = (popup.container = B.Ui("Popup", popup.transform, false).transform);
-		Under(popup, c, "titleLabel", "messageLabel");
-		popup.yellowSprite = Sprite.Create(new Texture2D(1, 1) { name = "button_yellow" }, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
-		popup.graySprite = Sprite.Create(new Texture2D(1, 1) { name = "button_gray" }, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
-		popup.usableButtons = new List<PopupButton>();
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject go = B.Ui("button" + i, c, false);
-			go.AddComponent<Button>();
-			popup.usableButtons.Add(new PopupButton { gameObject = go, buttonSprite = go.AddComponent<Image>(), buttonLabel = B.Label(go.transform, "Label", "") });
-		}
-		B.Button(c, "X", popup.buttonCloseClicked);
-
-		LoadingController loading = B.Script<LoadingController>("LoadingController", canvas);
-		loading.container = B.Ui("Loading", loading.transform, false);
-		B.Label(loading.container.transform, "label", "Loading...");
 	}
 }

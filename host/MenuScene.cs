@@ -192,17 +192,15 @@ public static class MenuScene
 		freeCarPopup.messageLabel = B.Label(freeCarUI, "Message", "");
 		freeCarPopup.carTexture = B.Ui("Car", freeCarUI).AddComponent<RawImage>();
 		B.Button(freeCarUI, "OK", freeCarPopup.buttonCloseClicked);
-		Settings(canvas);
+		Dialogs.Settings(canvas);
 		HighlightController highlight = B.Script<HighlightController>("Highlight", canvas);
 		Transform highlightUI = (highlight.container = B.Ui("Container", highlight.transform, false)).transform;
 		highlight.ringRect = (RectTransform)B.Ui("Ring", highlightUI).transform;
 		highlight.titleLabel = B.Label(highlightUI, "Title", "");
 		highlight.descriptionLabel = B.Label(highlightUI, "Description", "");
 		B.Button(highlightUI, "OK", highlight.hide);
-		LoadingController loading = B.Script<LoadingController>("Loading", canvas);
-		loading.container = B.Ui("Container", loading.transform, false);
-		B.Label(loading.container.transform, "Label", "Loading...");
-		Popup(canvas);
+		Dialogs.Loading(canvas);
+		Dialogs.Popup(canvas);
 		B.WireAll();
 	}
 
@@ -300,75 +298,5 @@ public static class MenuScene
 		pass.forSelfKeyWait = B.Label(entry, "Wait", "Loading...").gameObject;
 		pass.forSelfKeyWait.SetActive(false);
 		B.Button(ui, "Close", pass.buttonCloseClicked);
-	}
-
-	// Settings: checkboxes and select boxes call the controller's handlers, as wired in the editor.
-	private static void Settings(Transform canvas)
-	{
-		SettingsController settings = B.Script<SettingsController>("Settings", canvas);
-		Transform ui = (settings.container = B.Ui("Container", settings.transform, false)).transform;
-		B.Label(ui, "Title", "Settings");
-		settings.sfxToggle = Check(ui, "Sound Effects", settings.sfxChanged);
-		settings.musicToggle = Check(ui, "Music", settings.musicChanged);
-		settings.controlList = Select(ui, "Control", settings.controlChanged, "gyro", "buttons", "wheel", "joystick");
-		settings.cameraList = Select(ui, "Camera", settings.cameraChanged, "back", "hood", "top");
-		settings.accelerationList = Select(ui, "Acceleration", settings.accelerationChanged, "manuel", "auto");
-		settings.qualityList = Select(ui, "Quality", settings.qualityChanged, "low", "medium", "high");
-		settings.languageList = Select(ui, "Language", settings.languageChanged);
-		GameObject sensitivity = B.Ui("Sensitivity", ui);
-		B.Label(sensitivity.transform, "Label", "Sensitivity");
-		settings.sensitivitySlider = sensitivity.AddComponent<Slider>();
-		settings.sensitivitySlider.maxValue = 10f;
-		settings.sensitivitySlider.minValue = 1f;
-		settings.sensitivitySlider.onValueChanged.AddListener(settings.sensitivityChanged);
-		settings.resetButton = B.Button(ui, "Reset Game", settings.buttonResetGameClicked).gameObject;
-		settings.signOutButton = B.Button(ui, "Sign Out", settings.buttonSignoutClicked).gameObject;
-		settings.cloudSaveButton = B.Button(ui, "Cloud Save", settings.buttonCloudClicked).gameObject;
-		B.Button(ui, "Close", settings.buttonCloseClicked);
-	}
-
-	private static Checkbox Check(Transform parent, string label, UnityAction<bool> changed)
-	{
-		GameObject go = B.Ui(label, parent);
-		B.Label(go.transform, "Label", label);
-		Checkbox box = go.AddComponent<Checkbox>();
-		box.checkmarkGO = B.Label(go.transform, "Check", "On").gameObject;
-		box.onValueChanged.AddListener(changed);
-		go.AddComponent<Button>().onClick.AddListener(box.buttonClicked);
-		return box;
-	}
-
-	private static SelectBox Select(Transform parent, string title, UnityAction<string> changed, params string[] options)
-	{
-		GameObject go = B.Ui(title, parent);
-		B.Label(go.transform, "Title", title);
-		SelectBox box = go.AddComponent<SelectBox>();
-		box.options = new List<string>(options);
-		box.valueLabel = B.Label(go.transform, "Value", "");
-		B.Button(go.transform, title + " <", box.buttonPreviousClicked);
-		B.Button(go.transform, title + " >", box.buttonNextClicked);
-		box.onValueChanged.AddListener(changed);
-		return box;
-	}
-
-	// The popup: three pooled buttons (an Image with its Button and a label) that addButton hands out.
-	private static void Popup(Transform canvas)
-	{
-		PopupController popup = B.Script<PopupController>("Popup", canvas);
-		popup.container = B.Ui("Container", popup.transform, false).transform;
-		popup.titleLabel = B.Label(popup.container, "Title", "");
-		popup.messageLabel = B.Label(popup.container, "Message", "");
-		popup.yellowSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
-		popup.graySprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
-		popup.usableButtons = new List<PopupButton>();
-		popup.activeButtons = new List<PopupButton>();
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject go = B.Ui("Button" + i, popup.container, false);
-			Text label = B.Label(go.transform, "Label", "");
-			popup.usableButtons.Add(new PopupButton { gameObject = go, buttonSprite = go.AddComponent<Image>(), buttonLabel = label });
-			go.AddComponent<Button>();
-		}
-		B.Button(popup.container, "X", popup.buttonCloseClicked);
 	}
 }

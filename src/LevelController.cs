@@ -52,7 +52,7 @@ public class LevelController : MonoBehaviour
 	/// A piece wholly behind the camera's near limit moves forward by the whole road's length, to
 	/// just after the piece that was last.
 	/// </summary>
-	void Update ()
+	void LateUpdate ()
 	{
 		float nearLimit = CameraController.instance.cameraNearLimit;
 		float roadLength = roadPieceLength * roadPieces.Length;

@@ -28,9 +28,24 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
 		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "device-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_SERVER", Server());
+		Launch();
+	}
+
+	// The app started again on the same phone: the engine and the game's static fields anew, the saved prefs and the
+	// plugins' state kept; returns the screen.
+	protected static string Relaunch()
+	{
+		EngineHost.Reset();
+		RestoreStatics();
+		return Launch();
+	}
+
+	private static string Launch()
+	{
 		Scenes.Register();
 		EngineHost.Start();
 		EngineHost.Run(3f, Player.step);
+		return Player.Screen();
 	}
 
 	// Runs the player's lines and returns the screen.

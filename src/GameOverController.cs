@@ -287,9 +287,9 @@ public class GameOverController : MonoBehaviour {
 
 	void	Update()
 	{
-		// Only runs inside the 1.3 s window set by displayGameOverScreen; after that the labels
-		// keep their last value, which can fall just short of the final amount.
-		if ( Time.time > coinAnimationStartTime && Time.time < coinAnimationEndTime )
+		// Runs inside the 1.3 s window set by displayGameOverScreen and for the first frame past
+		// it, so the labels land on the final amounts.
+		if ( Time.time > coinAnimationStartTime && Time.time - Time.deltaTime < coinAnimationEndTime )
 		{
 			// Each row counts up over 0.5 s, starting 0.2 s after the row above; Lerp clamps t, so
 			// rows not yet started show +0. The total counts over the whole 1.3 s.

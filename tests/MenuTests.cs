@@ -387,13 +387,15 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void LanguageSwitch_ChangesTheTextsToTurkishAndBack()
+	public void LanguageSwitch_ChangesTheTextsToTurkishAndBack_AndLastsAcrossLaunches()
 	{
 		string screen = Do("press Settings", "press Language >", "key Escape");
 		Assert.Contains("Settings/Container/Language/Value: Turkish", screen);
 		Assert.Contains("Popup/Container/Title: Lütfen Onayla", screen);
 		Assert.Contains("Popup/Container/Button1/Label: Evet", screen);
-		screen = Do("press Hayır", "press Language <", "key Escape");
+		Relaunch();
+		Assert.Contains("Settings/Container/Language/Value: Turkish", Do("press OK", "press Settings"));
+		screen = Do("press Language <", "key Escape");
 		Assert.Contains("Settings/Container/Language/Value: English", screen);
 		Assert.Contains("Popup/Container/Title: Please Confirm", screen);
 		Assert.Equal("English", LocalizationManager.CurrentLanguage);

@@ -1,5 +1,6 @@
 // Stand-in for the I2 Localization plugin's manager (I2.Loc.LocalizationManager): the game's texts per language,
-// read from the language source the game ships (Resources/languages.json next to the program).
+// read from the language source the game ships (Resources/languages.json next to the program); the chosen language
+// is kept in the device's data folder, so it lasts across runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,8 +16,10 @@ namespace I2.Loc
 		private static List<string> languageNames;
 		private static Dictionary<string, Dictionary<string, string>> languages;
 		private static string currentLanguage;
+		// The data folder's file the chosen language was last read from.
+		private static string savedLanguagePath;
 
-		// The language texts are given in; starts as the first language of the source. Only a language the source
+		// The language texts are given in; starts as the saved choice, else the first language of the source. Only a language the source
 		// has can be set (a name with a region, e.g. "English (United States)", selects its language); another
 		// name is ignored.
 		public static string CurrentLanguage
@@ -36,6 +39,7 @@ namespace I2.Loc
 					return;
 				}
 				currentLanguage = language;
+				File.WriteAllText(savedLanguagePath, language);
 			}
 		}
 
@@ -89,10 +93,20 @@ namespace I2.Loc
 
 		private static void load()
 		{
-			if (languages != null)
+			if (languages == null)
 			{
-				return;
+				loadSource();
 			}
+			string saved = Path.Combine(UnityEngine.Application.persistentDataPath, "language");
+			if (saved != savedLanguagePath)
+			{
+				savedLanguagePath = saved;
+				currentLanguage = (File.Exists(saved) ? find(File.ReadAllText(saved).Trim(), true) : null) ?? languageNames[0];
+			}
+		}
+
+		private static void loadSource()
+		{
 			string path = Path.Combine(AppContext.BaseDirectory, "Resources", SourceFile);
 			if (!File.Exists(path))
 			{
@@ -117,16 +131,12 @@ namespace I2.Loc
 			}
 			languageNames = names;
 			languages = texts;
-			currentLanguage = names[0];
 		}
 
-		// Back to the start: the first language of the source.
+		// Back to the start: the choice is read again from the data folder.
 		internal static void reset()
 		{
-			if (languageNames != null)
-			{
-				currentLanguage = languageNames[0];
-			}
+			savedLanguagePath = null;
 		}
 	}
 }

@@ -111,11 +111,6 @@ namespace UnityEngine
 			Engine.StopCoroutines(co => co.owner == this && co.methodName == methodName);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(co => co.owner == this);
-		}
-
 		// Calls the method (private ones too) after `time` seconds of scaled time.
 		public void Invoke(string methodName, float time)
 		{

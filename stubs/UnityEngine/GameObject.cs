@@ -199,18 +199,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.objects.ToArray())
-			{
-				if (!go.isAsset && go.activeInHierarchy && go.tag == tag)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
 		// This object and all below it, parents before children.
 		internal List<GameObject> Subtree()
 		{

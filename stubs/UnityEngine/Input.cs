@@ -1,5 +1,5 @@
 // Stand-in for the engine's Input (UnityEngine): keys, touches, mouse position and tilt, all set by the host between
-// frames. A key's "down"/"up" lasts one frame; a touch's movement (deltaPosition) lasts one frame, after which the
+// frames. A key's "down" lasts one frame; a touch's movement (deltaPosition) lasts one frame, after which the
 // finger stays (Stationary) until the host sets other touches; Ended/Canceled touches go after one frame.
 using System.Collections.Generic;
 
@@ -32,7 +32,6 @@ namespace UnityEngine
 	{
 		private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		private static readonly List<Touch> touchList = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
@@ -40,7 +39,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		public static int touchCount { get { return touchList.Count; } }
 
@@ -56,9 +54,9 @@ namespace UnityEngine
 			{
 				down.Add(key);
 			}
-			else if (!pressed && held.Remove(key))
+			else if (!pressed)
 			{
-				up.Add(key);
+				held.Remove(key);
 			}
 		}
 
@@ -72,7 +70,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down.Clear();
-			up.Clear();
 			touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 			for (int i = 0; i < touchList.Count; i++)
 			{
@@ -87,7 +84,6 @@ namespace UnityEngine
 		{
 			held.Clear();
 			down.Clear();
-			up.Clear();
 			touchList.Clear();
 			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;

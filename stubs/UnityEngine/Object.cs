@@ -10,18 +10,11 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		private static int lastId;
-		internal int id = ++lastId;
 		internal bool destroyed;
 		internal bool isAsset;   // a prefab or registered resource: never woken, never found, kept across loads
 		private string _name = "";
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-
-		public int GetInstanceID()
-		{
-			return id;
-		}
 
 		public override string ToString()
 		{
@@ -75,11 +68,6 @@ namespace UnityEngine
 			Destroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -116,7 +104,6 @@ namespace UnityEngine
 		internal Object ShallowCopy()
 		{
 			Object copy = (Object)MemberwiseClone();
-			copy.id = ++lastId;
 			copy.destroyed = false;
 			copy.isAsset = false;
 			return copy;

@@ -14,11 +14,6 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + direction * distance;
-		}
 	}
 
 	public struct RaycastHit
@@ -34,7 +29,6 @@ namespace UnityEngine
 		private bool _enabled = true;
 
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
-		public bool isTrigger { get; set; }
 
 		internal virtual Vector3 boxCenter { get { return Vector3.zero; } }
 		internal virtual Vector3 boxSize { get { return Vector3.one; } }

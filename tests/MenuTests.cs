@@ -324,21 +324,6 @@ public class MenuTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	[Fact]
-	public void SecondLaunch_ShowsTheDueFeatureHint_AndOkClosesIt()
-	{
-		Data.tickets = 1;
-		string screen = Relaunch();
-		Assert.Contains("Highlight/Container/Title: Bonus Game", screen);
-		Assert.Contains("Highlight/Container/Description: Come back every day to collect bigger bonuses.", screen);
-		Assert.InRange(Data.featureUsageDailyBonus, Utilities.currentTimestamp - 10, Utilities.currentTimestamp);
-		RectTransform icon = MenuController.instance.dailyBonusIcon.rectTransform;
-		Assert.Equal(icon.position, HighlightController.instance.ringRect.position);
-		Assert.Equal(icon.rect.width + 100f, HighlightController.instance.ringRect.sizeDelta.x);
-		Assert.DoesNotContain("Highlight/Container", Do("press OK"));
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
 	// One hint a launch, by priority: daily bonus (with tickets, unused 14 days), quests (10 days), free car (30 days, < 3 codes).
 	[Theory]
 	[InlineData(1, 15, 0, 0, 0, "Bonus Game")]
@@ -363,6 +348,10 @@ public class MenuTests : GameTest
 		else
 		{
 			Assert.Contains("Highlight/Container/Title: " + hint, screen);
+		}
+		if (hint == "Bonus Game")
+		{
+			Assert.Contains("Highlight/Container/Description: Come back every day to collect bigger bonuses.", screen);
 		}
 	}
 

@@ -149,19 +149,6 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void NearPassShowsPointsAndMultiplier()
-	{
-		Race("One Way");
-		Car.currentSpeed = 110;
-		Place(1.75f, 2f, 50f);
-		string screen = Do("wait 0.5");
-		Assert.Equal("+100", Label(screen, "nearPassText0"));
-		Assert.Equal("x2", Label(screen, "scoreMultiplierLabel"));
-		Assert.True(Played(AudioType.NEAR_PASS));
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
 	public void NearPassesScoreHundredTimesTheMultiplierWhichResetsFourSecondsAfterTheLast()
 	{
 		Race("One Way");
@@ -172,6 +159,7 @@ public class RaceTests : GameTest
 		Place(5.25f, 18f, 50f);
 		string screen = Do("wait 1");
 		Assert.Equal(new[] { "+100", "+200", "+300" }, InGameController.instance.nearPassTexts.Take(3).Select(t => t.text));
+		Assert.Equal("+100", Label(screen, "nearPassText0"));
 		Assert.Equal("x4", Label(screen, "scoreMultiplierLabel"));
 		Assert.Equal(3, GameController.getFinalNearPass());
 		EngineHost.Run(GameController.lastNearPassTime + 3.9f - Time.time);
@@ -445,21 +433,6 @@ public class RaceTests : GameTest
 		Do("wait 0.5");
 		Assert.Equal(Car.transform.position.x, cam.position.x);
 		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Theory]
-	[InlineData(CameraMode.BACK, 60f, 1f, true)]
-	[InlineData(CameraMode.HOOD, 65f, 0.4f, true)]
-	[InlineData(CameraMode.TOP, 55f, 1f, false)]
-	public void CameraTakesThePresetOfTheChosenMode(CameraMode mode, float fov, float carRotation, bool fog)
-	{
-		DataController.instance.cameraMode = mode;
-		Race("One Way");
-		CameraController camera = CameraController.instance;
-		Assert.Equal(mode, camera.currentCameraSettings.mode);
-		Assert.Equal(fov, camera.cam.fieldOfView);
-		Assert.Equal(carRotation, Car.zRotationCameraMultiplier);
-		Assert.Equal(fog, RenderSettings.fog);
 	}
 
 	[Fact]

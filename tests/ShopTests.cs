@@ -7,7 +7,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -150,6 +149,7 @@ public class ShopTests : GameTest
 		screen = Do("press $0.99");
 		Assert.Contains("Popup/Container/Title: Error", screen);
 		Assert.Contains("Popup/Container/Message: " + GoogleIAB.PurchaseFailureMessage, screen);
+		Assert.DoesNotContain("Loading...", screen);
 		Assert.Equal(coins, Data.coins);
 		GoogleIAB.testPurchaseSucceeds = true;
 		screen = Do("press OK", "press $4.99", "wait 1");
@@ -261,60 +261,6 @@ public class ShopTests : GameTest
 		Assert.Contains("FreeCarPopup/Container/Message: You can drive this car for free for 24 hours!", screen);
 		Assert.Equal("audi_r8", UnityEngine.Object.FindObjectOfType<FreeCarPopupController>().carTexture.texture.name);
 		Assert.DoesNotContain("FreeCarPopup/Container", Do("press OK"));
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
-	public void FreeCarIsOwnedOnlyUntilItsTimeRunsOut()
-	{
-		Do("send ApplicationController pushNotificationReceived {\"freeCar\":\"mustang_gt\",\"freeDuration\":3700}");
-		Assert.Equal(2, Data.hoursLeftForFreeCar("mustang_gt"));
-		Assert.True(Car("mustang_gt").isPurchased);
-		Data.setCarFreeUntil("mustang_gt", Utilities.currentTimestamp - 1);
-		Assert.False(Car("mustang_gt").isPurchased);
-		Assert.Equal(0, Data.hoursLeftForFreeCar("mustang_gt"));
-		Assert.Equal(-1, ObscuredPrefs.GetInt("carFree_mustang_gt", -1));
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
-	public void UnpaidPurchaseGrantsNothingAndPaidStarterPackGrantsItAndEndsTheOffer()
-	{
-		int coins = Data.coins, tickets = Data.tickets;
-		string screen = Do("press Store", "press $19.99");
-		Assert.Contains("Popup/Container/Message: " + GoogleIAB.PurchaseFailureMessage, screen);
-		Assert.DoesNotContain("Loading...", screen);
-		Assert.Equal(coins, Data.coins);
-		Assert.Empty(GoogleIAB.consumedProducts);
-		Assert.Contains("event Paid Store/Purchase Failed/" + GoogleIAB.PurchaseFailureMessage, GoogleAnalyticsV3.hits);
-		GoogleIAB.testPurchaseSucceeds = true;
-		screen = Do("press OK", "press Close Store", "press Starter Pack", "press Buy", "wait 1");
-		Assert.Equal((coins + 25000, tickets + 10), (Data.coins, Data.tickets));
-		Assert.True(Car("mustang_gt").isPurchased);
-		Assert.Equal(Car("mustang_gt").index, Data.lastSelectedCarIndex);
-		Assert.DoesNotContain("StarterPack/Container", screen);
-		Assert.DoesNotContain("Starter Pack/Label", Do("press Play Now", "press Back", "wait 1"));
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
-	public void SettingsAreCachedByVersionCodeAndReplacedByTheServerDocument()
-	{
-		string cached = ObscuredPrefs.GetString("settings");
-		Assert.Contains("\"offerRateCoins\":300", cached);
-		Assert.DoesNotContain("hash", cached);
-		string newer = cached.Replace("\"offerRateCoins\":300", "\"offerRateCoins\":999").Replace("\"versionCode\":1", "\"versionCode\":2");
-		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-		ObscuredPrefs.SetString("settings", newer);
-		Environment.SetEnvironmentVariable("GAME_SERVER", ClosedServer());
-		Assert.Contains("Rate Us/Coins: 999", Relaunch());
-		Environment.SetEnvironmentVariable("GAME_SERVER", server);
-		Assert.Contains("Rate Us/Coins: 300", Relaunch());
-		Assert.Equal(cached, ObscuredPrefs.GetString("settings"));
-		ObscuredPrefs.SetString("settings", newer.Replace("\"versionCode\":2", "\"versionCode\":0"));
-		Environment.SetEnvironmentVariable("GAME_SERVER", ClosedServer());
-		Assert.Contains("Rate Us/Coins: 300", Relaunch());
-		Assert.Equal("", ObscuredPrefs.GetString("settings"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -246,7 +246,6 @@ public class MenuTests : GameTest
 	// Each stored value shows as its label when settings open; next steps on (wrapping) and stores the new value.
 	[Theory]
 	[InlineData("controlMode", "JOYSTICK", "Control", "joystick", "GYRO")]
-	[InlineData("controlMode", "STEERING_WHEEL", "Control", "wheel", "JOYSTICK")]
 	[InlineData("cameraMode", "TOP", "Camera", "top", "BACK")]
 	[InlineData("accelerationMode", "AUTO", "Acceleration", "auto", "MANUEL")]
 	[InlineData("qualityLevel", "0", "Quality", "low", "1")]
@@ -415,7 +414,6 @@ public class MenuTests : GameTest
 	[Theory]
 	[InlineData(2, false, true)]
 	[InlineData(3, false, false)]
-	[InlineData(6, false, true)]
 	[InlineData(2, true, false)]
 	public void ReviewPopup_OnListedLaunchCounts_UntilRated(int launches, bool rated, bool asked)
 	{

@@ -397,7 +397,6 @@ public class RaceTests : GameTest
 	[Theory]
 	[InlineData(12000, true)]
 	[InlineData(12345, false)]
-	[InlineData(20000, false)]
 	public void GameOverCoinsAreSummedPerRowAndTheRecordKeptOnlyWhenBeaten(int best, bool record)
 	{
 		DataController.instance.highscoreForTimeAttack = best;

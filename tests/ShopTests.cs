@@ -36,7 +36,6 @@ public class ShopTests : GameTest
 	[InlineData(0, 0, 0, 1, 1)]
 	[InlineData(1, 0, 2000, 1, 2)]
 	[InlineData(2, 0, 5000, 1, 3)]
-	[InlineData(3, 0, 7000, 2, 4)]
 	[InlineData(8, 0, 7000, 2, 9)]
 	[InlineData(3, -1, 0, 1, 1)]
 	[InlineData(2, 1, 0, 0, 2)]

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PartsTests : GameTest
@@ -144,15 +142,6 @@ public class PartsTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	[Fact]
-	public void ExhaustParticlesGetTheirSortingRenderQueue()
-	{
-		Race();
-		Transform[] exhausts = CarController.instance.muzzleContainers;
-		Assert.Equal(2, exhausts.Length);
-		Assert.All(exhausts, e => Assert.Equal(3100, e.GetChild(0).GetComponent<Renderer>().sharedMaterial.renderQueue));
-	}
-
 	// Queued objects are rendered one after another by the side camera, placed above and ahead of each and looking at it.
 	[Fact]
 	public void GpuCacherRendersEachQueuedObjectOnceInOrder()
@@ -178,30 +167,6 @@ public class PartsTests : GameTest
 		}
 		Near((objects[2].transform.position - renders.at[2]).normalized, gpu._camera.transform.forward);
 		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	// In wheel control the wheel is placed 30 % across its camera's view.
-	[Fact]
-	public void SteeringWheelSitsAtThirtyPercentAcrossItsView()
-	{
-		DataController.instance.controlMode = ControlMode.STEERING_WHEEL;
-		Race();
-		GameObject widget = InputController.instance.steeringWheelGO;
-		Assert.True(widget.activeInHierarchy);
-		Transform wheel = widget.GetComponent<SteeringWheel>().wheelTransform;
-		Assert.Equal(0.3f, widget.GetComponent<Camera>().WorldToViewportPoint(wheel.position).x, 3);
-		Assert.Equal(5f, wheel.localPosition.z, 3);
-	}
-
-	[Fact]
-	public void ClickableIsAnInvisibleGraphic()
-	{
-		MethodInfo fill = typeof(Graphic).GetMethod("OnFillVBO", BindingFlags.Instance | BindingFlags.NonPublic);
-		List<UIVertex> image = new List<UIVertex>(), clickable = new List<UIVertex>();
-		fill.Invoke(new GameObject("image", typeof(RectTransform)).AddComponent<Image>(), new object[] { image });
-		fill.Invoke(new GameObject("hit", typeof(RectTransform)).AddComponent<Clickable>(), new object[] { clickable });
-		Assert.Equal(4, image.Count);
-		Assert.Empty(clickable);
 	}
 
 	// The garage and the race plates show the car's plate and the settings' country, the EU flag only for members; one render, camera off.

@@ -74,17 +74,19 @@ public class ShopTests : GameTest
 	[Fact]
 	public void FreeCarKeyAnswersEachServerStatusAndChecksLengthAndOwnKey()
 	{
-		string friend = GetKey("friend-" + Guid.NewGuid()), taken = GetKey("other-" + Guid.NewGuid());
-		Assert.Equal("ok", UseKey("third-" + Guid.NewGuid(), taken));
-		Do("press Free Car", "press Enter a Key");
+		string me = Utilities.UUID;
+		string mine = Text(Do("press Free Car", "press Get My Key"), "ForFriend/Key/Code");
+		string friend = Text(OnPhone("friend-" + Guid.NewGuid(), "press Free Car", "press Get My Key"), "ForFriend/Key/Code");
+		OnPhone("third-" + Guid.NewGuid(), "press Free Car", "press Enter a Key");
 		Assert.Equal("Key accepted! 2 more keys to unlock your free car.", Submit(friend));
 		Assert.Equal(1, Data.codes);
 		Assert.Equal("You have already used this key.", Submit(friend));
-		Assert.Equal("This key has already been used by someone else.", Submit(taken));
+		OnPhone(me, "press Free Car", "press Enter a Key");
+		Assert.Equal("This key has already been used by someone else.", Submit(friend));
 		Assert.Equal("This key is not valid.", Submit("IOIOIO"));
-		Assert.Equal("You can't use your own key. Ask a friend for theirs!", Submit(GetKey(Utilities.UUID)));
+		Assert.Equal("You can't use your own key. Ask a friend for theirs!", Submit(mine));
 		Assert.Equal("A key has 6 characters.", Submit("ABC"));
-		string mine = Text(Do("press Get My Key"), "ForFriend/Key/Code");
+		Do("press Get My Key");
 		Environment.SetEnvironmentVariable("GAME_SERVER", ClosedServer());
 		Assert.Equal("You can't use your own key. Ask a friend for theirs!", Submit(mine));
 		Assert.Equal(1, Data.codes);
@@ -322,14 +324,21 @@ public class ShopTests : GameTest
 
 	private static string GetKey(string device) => Ask("getkey?device_id=" + device)["data"].ToString();
 
-	private static string UseKey(string device, string code) => Ask("usekey?device_id=" + device + "&code=" + code)["status"].ToString();
-
 	private static JObject Ask(string query)
 	{
 		using (HttpClient client = new HttpClient())
 		{
 			return JObject.Parse(client.GetStringAsync("http://" + Environment.GetEnvironmentVariable("GAME_SERVER") + "/" + query).Result);
 		}
+	}
+
+	// The app launched again as another phone (the device id changed, this test's data folder kept); runs the lines
+	// there and returns the screen.
+	private static string OnPhone(string device, params string[] lines)
+	{
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", device);
+		Relaunch();
+		return Do(lines);
 	}
 
 	private static string ClosedServer()

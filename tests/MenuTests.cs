@@ -19,7 +19,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Launch_CachesSettings_AppliesQuality_CountsLaunch_SchedulesNotifications_LogsScreen_SignsIn()
+	public void LaunchCachesSettingsAppliesQualityCountsLaunchSchedulesNotificationsLogsScreenSignsIn()
 	{
 		Assert.Contains("\"offerRateCoins\":300", ObscuredPrefs.GetString("settings"));
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -38,7 +38,7 @@ public class MenuTests : GameTest
 	[InlineData(1, false, "authenticate")]
 	[InlineData(2, false, "attemptSilentAuthentication")]
 	[InlineData(1, true, null)]
-	public void Relaunch_SignsInByLaunchCount_AndReplacesNotifications(int launches, bool refused, string signIn)
+	public void RelaunchSignsInByLaunchCountAndReplacesNotifications(int launches, bool refused, string signIn)
 	{
 		int[] before = EtceteraAndroid.scheduled.Keys.ToArray();
 		Data.launchCount = launches;
@@ -62,7 +62,7 @@ public class MenuTests : GameTest
 	[InlineData(2, false, "999")]
 	[InlineData(0, false, "300")]
 	[InlineData(2, true, "300")]
-	public void CachedSettings_KeptByVersionCode_AndReplacedByTheWebCopy(int versionCode, bool online, string rateCoins)
+	public void CachedSettingsKeptByVersionCodeAndReplacedByTheWebCopy(int versionCode, bool online, string rateCoins)
 	{
 		SettingsData cached = JsonConvert.DeserializeObject<SettingsData>(ObscuredPrefs.GetString("settings"));
 		cached.versionCode = versionCode;
@@ -85,7 +85,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void PlayNowScreen_ShowsBadges_AndBackAsksBeforeQuitting()
+	public void PlayNowScreenShowsBadgesAndBackAsksBeforeQuitting()
 	{
 		Assert.DoesNotContain("FreeTicket", Player.Screen());
 		Data.tickets = 1;
@@ -107,7 +107,7 @@ public class MenuTests : GameTest
 	[InlineData(true, false, 0, "+1|Starter Pack")]
 	[InlineData(true, true, 172790, "Starter Pack")]
 	[InlineData(false, false, 172810, "Rate Us")]
-	public void PlayNowIcons_FollowOffersAndStarterPackTime(bool rateDone, bool plusOneDone, int installedAgo, string shown)
+	public void PlayNowIconsFollowOffersAndStarterPackTime(bool rateDone, bool plusOneDone, int installedAgo, string shown)
 	{
 		Data.offerRateCompleted = rateDone;
 		Data.offerPlusOneCompleted = plusOneDone;
@@ -129,7 +129,7 @@ public class MenuTests : GameTest
 	[InlineData("Two Way", "STANDARD - TWOLANES")]
 	[InlineData("Time Attack", "TIME_ATTACK - ONE_WAY")]
 	[InlineData("Free Ride", "FREE_RIDE - ONE_WAY")]
-	public void GarageLevelMode_StartsTheRace_AndHomeBringsBackTheMenu(string mode, string race)
+	public void GarageLevelModeStartsTheRaceAndHomeBringsBackTheMenu(string mode, string race)
 	{
 		Assert.Contains("Garage/Container/Title: Garage", Do("press Play Now"));
 		Assert.Contains("LevelSelect/Container/Title: Select Map", Do("press Select"));
@@ -146,7 +146,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void LockedLevel_IsIgnored_UntilUnlocked()
+	public void LockedLevelIsIgnoredUntilUnlocked()
 	{
 		string screen = Do("press Play Now", "press Select", "press Desert");
 		Assert.Contains("LevelSelect/Container/Desert/Lock: Locked", screen);
@@ -161,7 +161,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void PlateClick_OpensKeyboard_AndTypedPlateIsStoredForTheCar()
+	public void PlateClickOpensKeyboardAndTypedPlateIsStoredForTheCar()
 	{
 		string model = ApplicationController.instance.cars[Data.lastSelectedCarIndex].model;
 		Do("press Play Now", "click plate");
@@ -175,7 +175,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void SharePicture_SavesTheScreen_AndSendsTheShareIntent()
+	public void SharePictureSavesTheScreenAndSendsTheShareIntent()
 	{
 		string screen = Do("press Play Now", "press Photo");
 		Assert.Contains("Share/Container/Text: Add text", screen);
@@ -195,7 +195,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void GarageCamera_OrbitsWithOneFinger_ZoomsWithTwo_AndMovesForThePicker()
+	public void GarageCameraOrbitsWithOneFingerZoomsWithTwoAndMovesForThePicker()
 	{
 		Do("press Play Now");
 		GarageCameraController cam = GarageCameraController.instance;
@@ -214,7 +214,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Settings_EveryControlStoresItsValue_AndResetClearsTheGame()
+	public void SettingsEveryControlStoresItsValueAndResetClearsTheGame()
 	{
 		MenuSoundController sound = MenuSoundController.instance;
 		Data.coins = 5000;
@@ -249,7 +249,7 @@ public class MenuTests : GameTest
 	[InlineData("cameraMode", "TOP", "Camera", "top", "BACK")]
 	[InlineData("accelerationMode", "AUTO", "Acceleration", "auto", "MANUEL")]
 	[InlineData("qualityLevel", "0", "Quality", "low", "1")]
-	public void SettingsSelectBoxes_MapStoredValuesToLabelsAndBack(string property, string stored, string box, string label, string next)
+	public void SettingsSelectBoxesMapStoredValuesToLabelsAndBack(string property, string stored, string box, string label, string next)
 	{
 		PropertyInfo p = typeof(DataController).GetProperty(property);
 		p.SetValue(Data, p.PropertyType.IsEnum ? Enum.Parse(p.PropertyType, stored) : (object)int.Parse(stored));
@@ -260,7 +260,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void SignInAndOut_ShowNameOrSignInButton()
+	public void SignInAndOutShowNameOrSignInButton()
 	{
 		Assert.Contains("SignIn/UserInfo/Name: Racer", Player.Screen());
 		string screen = Do("press Settings", "press Sign Out");
@@ -288,7 +288,7 @@ public class MenuTests : GameTest
 	[InlineData("High Scores", "showLeaderboards")]
 	[InlineData("Achievements", "showAchievements")]
 	[InlineData("Quests", "showQuestList")]
-	public void GamesServiceButtons_ShowTheirView_SigningInFirstWhenSignedOut(string button, string view)
+	public void GamesServiceButtonsShowTheirViewSigningInFirstWhenSignedOut(string button, string view)
 	{
 		int from = PlayGameServices.calls.Count;
 		Do("press " + button);
@@ -307,7 +307,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void BonusGame_TakesTheScreenAndMusic_AndBackRestoresTheMenu()
+	public void BonusGameTakesTheScreenAndMusicAndBackRestoresTheMenu()
 	{
 		MenuSoundController sound = MenuSoundController.instance;
 		string screen = Do("press Bonus Game");
@@ -331,7 +331,7 @@ public class MenuTests : GameTest
 	[InlineData(0, 15, 9, 2, 31, "Free Car")]
 	[InlineData(0, 15, 9, 3, 31, null)]
 	[InlineData(0, 15, 9, 0, 29, null)]
-	public void FeatureHints_OneByPriorityAndAge(int tickets, int bonusDaysAgo, int questsDaysAgo, int codes, int codesDaysAgo, string hint)
+	public void FeatureHintsOneByPriorityAndAge(int tickets, int bonusDaysAgo, int questsDaysAgo, int codes, int codesDaysAgo, string hint)
 	{
 		int now = Utilities.currentTimestamp;
 		Data.tickets = tickets;
@@ -355,7 +355,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void MenuSounds_ClickPlaysOnPress_AndToggledVolumesStayAfterRelaunch()
+	public void MenuSoundsClickPlaysOnPressAndToggledVolumesStayAfterRelaunch()
 	{
 		MenuSoundController sound = MenuSoundController.instance;
 		AudioSource[] clicks = sound.GetComponentsInChildren<AudioSource>().Where(s => s.name.StartsWith("click")).ToArray();
@@ -375,7 +375,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void LanguageSwitch_ChangesTheTextsToTurkishAndBack_AndLastsAcrossLaunches()
+	public void LanguageSwitchChangesTheTextsToTurkishAndBackAndLastsAcrossLaunches()
 	{
 		string screen = Do("press Settings", "press Language >", "key Escape");
 		Assert.Contains("Settings/Container/Language/Value: Turkish", screen);
@@ -391,7 +391,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void StartupActions_ReviewThenDailyBonusThenOneHint()
+	public void StartupActionsReviewThenDailyBonusThenOneHint()
 	{
 		Data.launchCount = 2;
 		Data.tickets = 1;
@@ -415,7 +415,7 @@ public class MenuTests : GameTest
 	[InlineData(2, false, true)]
 	[InlineData(3, false, false)]
 	[InlineData(2, true, false)]
-	public void ReviewPopup_OnListedLaunchCounts_UntilRated(int launches, bool rated, bool asked)
+	public void ReviewPopupOnListedLaunchCountsUntilRated(int launches, bool rated, bool asked)
 	{
 		Data.launchCount = launches;
 		Data.offerRateCompleted = rated;
@@ -430,7 +430,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ReviewPopup_IsAskedOncePerSession_NotAgainWhenTheMenuReloads()
+	public void ReviewPopupIsAskedOncePerSessionNotAgainWhenTheMenuReloads()
 	{
 		Data.launchCount = 2;
 		Assert.Contains("Popup/Container/Title: Rate Us", Relaunch());
@@ -453,7 +453,7 @@ public class MenuTests : GameTest
 	[InlineData("press Free Car", "PlayNow/Play Now", "PassCode/Container")]
 	[InlineData("press Starter Pack", "PlayNow/Play Now", "StarterPack/Container")]
 	[InlineData("press Store", "PlayNow/Play Now", "Store/Container")]
-	public void BackKey_ClosesThePanelOrGoesOneScreenBack(string setup, string shown, string gone)
+	public void BackKeyClosesThePanelOrGoesOneScreenBack(string setup, string shown, string gone)
 	{
 		string open = Do(Lines(setup));
 		Assert.True(setup.Length == 0 || open.Contains(gone), "not opened: " + gone);

@@ -42,8 +42,12 @@ public class PartsTests : GameTest
 	[InlineData("2026-12-12 10:30", DayOfWeek.Saturday, "2026-12-19 10:30")]
 	public void NextIsTheFollowingWeekdayStrictlyAfter(string from, DayOfWeek day, string expected)
 	{
-		DateTime parse(string s) => DateTime.ParseExact(s, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
-		Assert.Equal(parse(expected), parse(from).Next(day));
+		Assert.Equal(Date(expected), Date(from).Next(day));
+	}
+
+	private static DateTime Date(string s)
+	{
+		return DateTime.ParseExact(s, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
 	}
 
 	// The effect stays while it or a child system lives, then is destroyed or, when asked, deactivated and watched again once reused.
@@ -179,20 +183,21 @@ public class PartsTests : GameTest
 		DataController.instance.setPlateForCar("golf_r4", "34 RF 2026");
 		PlateRenderer menuPlate = PlateRenderer.instance;
 		Renders renders = menuPlate.gameObject.AddComponent<Renders>();
-		void check(PlateRenderer p)
-		{
-			Assert.Equal("34 RF 2026", p.textMesh.text);
-			Assert.Equal(country, p.countryTextMesh.text);
-			Assert.Equal(eu, p.euGO.activeSelf);
-			Assert.False(p.plateCamera.enabled);
-		}
 		Do("press Play Now");
-		check(menuPlate);
+		CheckPlate(menuPlate, country, eu);
 		Assert.Single(renders.at);
 		Race(inGarage: true);
 		Assert.NotSame(menuPlate, PlateRenderer.instance);
-		check(PlateRenderer.instance);
+		CheckPlate(PlateRenderer.instance, country, eu);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	private static void CheckPlate(PlateRenderer p, string country, bool eu)
+	{
+		Assert.Equal("34 RF 2026", p.textMesh.text);
+		Assert.Equal(country, p.countryTextMesh.text);
+		Assert.Equal(eu, p.euGO.activeSelf);
+		Assert.False(p.plateCamera.enabled);
 	}
 
 	// Unlocks go through the games service once owned cars reach a tier; the pending list keeps each achievement once.

@@ -14,7 +14,7 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-	private static DataController Data => DataController.instance;
+	private static DataController Data { get { return DataController.instance; } }
 
 	[Fact]
 	public void DailyBonusClaimCountsDownAndOpensTheNextDay()
@@ -22,13 +22,15 @@ public class ShopTests : GameTest
 		int coins = Data.coins, tickets = Data.tickets;
 		Assert.Contains("Day1/Claim/Label: Claim", Do("away 86400", "press Daily Bonus"));
 		string screen = Do("press Claim", "press Daily Bonus");
-		Assert.Equal((coins, tickets + 1), (Data.coins, Data.tickets));
+		Assert.Equal(coins, Data.coins);
+		Assert.Equal(tickets + 1, Data.tickets);
 		Assert.Contains("Day1/Claimed: Claimed", screen);
 		Assert.Contains("Day2/Gift: 1 tickets / <color=\"#ffd800\">2,000 coins</color>", screen);
 		TimeSpan left = Clock(Text(screen, "Day2/Wait/TimeLeft"));
 		Assert.InRange(Clock(Text(Do("away 10", "wait 1"), "Day2/Wait/TimeLeft")), left - TimeSpan.FromSeconds(15), left - TimeSpan.FromSeconds(10));
 		Do("away 86400", "wait 1", "press Claim");
-		Assert.Equal((coins + 2000, tickets + 2), (Data.coins, Data.tickets));
+		Assert.Equal(coins + 2000, Data.coins);
+		Assert.Equal(tickets + 2, Data.tickets);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -46,7 +48,8 @@ public class ShopTests : GameTest
 		Data.nextBonusDate = today.AddDays(dueInDays);
 		int coins0 = Data.coins, tickets0 = Data.tickets;
 		Do("tap DailyBonusController.buttonClaimNowClicked");
-		Assert.Equal((coins0 + coins, tickets0 + tickets), (Data.coins, Data.tickets));
+		Assert.Equal(coins0 + coins, Data.coins);
+		Assert.Equal(tickets0 + tickets, Data.tickets);
 		Assert.Equal(claimedDay, Data.lastClaimedDailyBonusDayNumber);
 		Assert.Equal(tickets > 0 ? today.AddDays(1) : today.AddDays(dueInDays), Data.nextBonusDate);
 		Assert.Empty(EngineHost.Exceptions);
@@ -124,7 +127,9 @@ public class ShopTests : GameTest
 		Assert.InRange(Clock(Text(Do("wait 1"), "StarterPack/Container/TimeLeft")), left - TimeSpan.FromSeconds(3605), left - TimeSpan.FromSeconds(3600));
 		screen = Do("press Buy");
 		Assert.Contains("Popup/Container/Message: " + GoogleIAB.PurchaseFailureMessage, screen);
-		Assert.Equal((coins, tickets, false), (Data.coins, Data.tickets, Car("mustang_gt").isPurchased));
+		Assert.Equal(coins, Data.coins);
+		Assert.Equal(tickets, Data.tickets);
+		Assert.False(Car("mustang_gt").isPurchased);
 		Assert.Equal(new[] { "starter_pack" }, IAP.calls);
 		Data.installTimeStamp -= 172800;
 		screen = Do("press OK", "wait 1");
@@ -241,7 +246,8 @@ public class ShopTests : GameTest
 		int coins0 = Data.coins, tickets0 = Data.tickets;
 		string screen = Do("send " + message);
 		Assert.Contains(": " + shown, screen);
-		Assert.Equal((coins0 + coins, tickets0 + tickets), (Data.coins, Data.tickets));
+		Assert.Equal(coins0 + coins, Data.coins);
+		Assert.Equal(tickets0 + tickets, Data.tickets);
 		Assert.Equal(car != null ? new[] { "golf_r4", car } : new[] { "golf_r4" }, Cars.models.Where(m => Car(m).isPurchased));
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -287,16 +293,21 @@ public class ShopTests : GameTest
 		Data.setGarageItemPurchased("viper_gts", viper.availableColors[3]);
 		Data.unlockLevel("winter");
 		Do("press Cloud Save", "press Load");
-		Assert.Equal((1234, 5), (Data.coins, Data.tickets));
+		Assert.Equal(1234, Data.coins);
+		Assert.Equal(5, Data.tickets);
 		Assert.Equal(new[] { "golf_r4", "viper_gts" }, Cars.models.Where(m => Car(m).isPurchased));
-		Assert.Equal((2, 1, 0, 0), (viper.maxSpeedUpgradeLevel, viper.handlingUpgradeLevel, viper.brakingUpgradeLevel, viper.accelerationUpgradeLevel));
+		Assert.Equal(new[] { 2, 1, 0, 0 }, new[] { viper.maxSpeedUpgradeLevel, viper.handlingUpgradeLevel, viper.brakingUpgradeLevel, viper.accelerationUpgradeLevel });
 		Assert.Equal(new[] { true, false, true, false }, viper.availableColors.Select(c => Data.isGarageItemPurchased("viper_gts", c)));
-		Assert.Equal((2, viper.index), (viper.lastSelectedColor.index, Data.lastSelectedCarIndex));
+		Assert.Equal(2, viper.lastSelectedColor.index);
+		Assert.Equal(viper.index, Data.lastSelectedCarIndex);
 		Assert.Equal(new[] { true, false, true, false }, new[] { "village", "desert", "city", "winter" }.Select(Data.isLevelUnlocked));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	private static CarData Car(string model) => ApplicationController.getCarWithModel(model);
+	private static CarData Car(string model)
+	{
+		return ApplicationController.getCarWithModel(model);
+	}
 
 	// The text of the screen line whose path ends with the given one.
 	private static string Text(string screen, string path)
@@ -312,7 +323,10 @@ public class ShopTests : GameTest
 		return new TimeSpan(n[0], n[1], n[2]);
 	}
 
-	private static int Shown(string screen) => int.Parse(Text(screen, "TopBar/Coins"), NumberStyles.AllowThousands);
+	private static int Shown(string screen)
+	{
+		return int.Parse(Text(screen, "TopBar/Coins"), NumberStyles.AllowThousands);
+	}
 
 	// Types a key into the open entry, presses Done, closes the answer's popup and returns its message.
 	private static string Submit(string key)
@@ -322,7 +336,10 @@ public class ShopTests : GameTest
 		return message;
 	}
 
-	private static string GetKey(string device) => Ask("getkey?device_id=" + device)["data"].ToString();
+	private static string GetKey(string device)
+	{
+		return Ask("getkey?device_id=" + device)["data"].ToString();
+	}
 
 	private static JObject Ask(string query)
 	{

@@ -181,7 +181,7 @@ public class ShopTests : GameTest
 		Assert.Equal(coins += 300, Data.coins);
 		Assert.True(Data.offerRateCompleted);
 		Assert.Contains("Free/Rate/Complete: Done", screen);
-		Assert.Contains("https://web.example/store/racing-fever", Application.OpenedURLs);
+		Assert.Contains(OnlineSettings.instance.settings.offerRateURL, Application.OpenedURLs);
 		screen = Do("press OK", "press Watch");
 		Assert.Equal(coins += 100, Data.coins);
 		Assert.Equal(1, Advertisement.shownCount);

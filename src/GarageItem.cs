@@ -11,6 +11,11 @@ public abstract class GarageItem
 	public int index;
 
 	/// <summary>
+	/// The coins it costs in the garage; 0 is free.
+	/// </summary>
+	public int price;
+
+	/// <summary>
 	/// The kind of item, as used in the prefs key.
 	/// </summary>
 	public abstract string type { get; }

@@ -81,7 +81,8 @@ public static class Prefabs
 		return t;
 	}
 
-	// The road pieces laid end to end from one piece behind the start; the light and dark zones the light probes move to.
+	// The road pieces laid end to end from one piece behind the start, one of them an underpass; the light and dark zones
+	// the light probes move to.
 	private static GameObject Theme(string name, string level, int pieces, float length)
 	{
 		GameObject root = Build.Node(name);
@@ -99,6 +100,9 @@ public static class Prefabs
 			Part("roadside", road.transform, new Vector3(0f, 0f, length / 2f));
 			theme.roadPieces[i] = road.gameObject.AddComponent<Road>();
 		}
+		// An underpass on the fourth piece: dark from its start to its end.
+		Point("darkStart", theme.roadPieces[3].transform, Vector3.zero).gameObject.AddComponent<BaseTrigger>().triggerType = TriggerType.DARK_ZONE;
+		Point("darkEnd", theme.roadPieces[3].transform, new Vector3(0f, 0f, length)).gameObject.AddComponent<BaseTrigger>().triggerType = TriggerType.LIGHT_ZONE;
 		return root;
 	}
 

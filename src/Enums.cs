@@ -97,10 +97,12 @@ public enum AIType
 }
 
 /// <summary>
-/// Set on the road triggers; no script reads a value of it yet.
+/// Set on the road triggers where a dark stretch starts and ends; LevelController reads it.
 /// </summary>
 public enum TriggerType
 {
+	DARK_ZONE,
+	LIGHT_ZONE
 }
 
 public enum GameType

@@ -1,8 +1,9 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// The level's theme: sky, light zones, light tint, and the road pieces, which leapfrog ahead of
-/// the camera so the road never ends.
+/// the camera so the road never ends. The road's triggers mark where dark stretches start and end.
 /// </summary>
 public class LevelController : MonoBehaviour
 {
@@ -24,6 +25,8 @@ public class LevelController : MonoBehaviour
 	public static LevelController instance { get; private set; }
 
 	private Vector3[] startPositions;
+	private BaseTrigger[] triggers;
+	private Dictionary<GameObject, TriggerType> carZones = new Dictionary<GameObject, TriggerType>();
 
 	void Awake ()
 	{
@@ -33,6 +36,7 @@ public class LevelController : MonoBehaviour
 		{
 			startPositions[i] = roadPieces[i].transform.position;
 		}
+		triggers = GetComponentsInChildren<BaseTrigger>();
 	}
 
 	public Color adjustedColor (Color color)
@@ -54,6 +58,13 @@ public class LevelController : MonoBehaviour
 	/// </summary>
 	void LateUpdate ()
 	{
+		updateZone(CarController.instance.gameObject);
+		foreach (AIController ai in TrafficController.instance.cars)
+		{
+			if (ai.isActive)
+				updateZone(ai.gameObject);
+		}
+
 		float nearLimit = CameraController.instance.cameraNearLimit;
 		float roadLength = roadPieceLength * roadPieces.Length;
 
@@ -66,5 +77,40 @@ public class LevelController : MonoBehaviour
 				pieceTransform.position = new Vector3(position.x, position.y, position.z + roadLength);
 			}
 		}
+	}
+
+	/// <summary>
+	/// A car that has passed a trigger into another zone is told so; every car starts in the light.
+	/// </summary>
+	private void updateZone (GameObject car)
+	{
+		TriggerType zone = zoneAt(car.transform.position.z);
+		TriggerType lastZone;
+		if (!carZones.TryGetValue(car, out lastZone))
+			lastZone = TriggerType.LIGHT_ZONE;
+		if (zone != lastZone)
+		{
+			carZones[car] = zone;
+			car.SendMessage(zone == TriggerType.DARK_ZONE ? "enterDarkZone" : "enterLightZone");
+		}
+	}
+
+	/// <summary>
+	/// The zone of the nearest trigger behind this point; light where there is none.
+	/// </summary>
+	private TriggerType zoneAt (float z)
+	{
+		TriggerType zone = TriggerType.LIGHT_ZONE;
+		float nearestZ = float.MinValue;
+		foreach (BaseTrigger trigger in triggers)
+		{
+			float triggerZ = trigger.transform.position.z;
+			if (triggerZ <= z && triggerZ > nearestZ)
+			{
+				nearestZ = triggerZ;
+				zone = trigger.triggerType;
+			}
+		}
+		return zone;
 	}
 }

@@ -36,7 +36,7 @@ public class TrafficController : MonoBehaviour
 
 	public static TrafficController instance { get; private set; }
 
-	private List<AIController> cars = new List<AIController>();
+	public List<AIController> cars = new List<AIController>();
 
 	void Awake ()
 	{

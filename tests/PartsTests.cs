@@ -216,25 +216,35 @@ public class PartsTests : GameTest
 
 	// The zone triggers' messages tween the light-probe anchor of the player's car and of the traffic between the zones.
 	[Fact]
-	public void DarkAndLightZonesMoveTheCarsLightProbes()
+	public void TheUnderpassMovesTheCarsLightProbesToTheDarkZoneAndBack()
 	{
 		Race();
 		LevelController level = LevelController.instance;
 		CarController car = CarController.instance;
-		AIController ai = UnityEngine.Object.FindObjectsOfType<AIController>().First();
-		Near(level.lightZoneTransform.position, car.lightProbeAnchor.position);
-		Near(level.lightZoneTransform.position, ai.lightProbeAnchor.position);
-		Assert.All(car.tires, t => Assert.Same(car.lightProbeAnchor, t.GetComponent<Renderer>().lightProbeAnchor));
-		Do("send " + car.name + " enterDarkZone");
-		ai.gameObject.SendMessage("enterDarkZone");
-		EngineHost.Run(0.5f);
+		BaseTrigger[] triggers = level.GetComponentsInChildren<BaseTrigger>();
+		Transform start = triggers.First(t => t.triggerType == TriggerType.DARK_ZONE).transform;
+		Transform end = triggers.First(t => t.triggerType == TriggerType.LIGHT_ZONE).transform;
+		Assert.InRange(car.transform.position.z, start.position.z + 1f, end.position.z);
 		Near(level.darkZoneTransform.position, car.lightProbeAnchor.position);
-		Near(level.darkZoneTransform.position, ai.lightProbeAnchor.position);
-		Do("send " + car.name + " enterLightZone");
-		ai.gameObject.SendMessage("enterLightZone");
-		EngineHost.Run(0.5f);
+		Assert.All(car.tires, t => Assert.Same(car.lightProbeAnchor, t.GetComponent<Renderer>().lightProbeAnchor));
+		Do("press Gas");
+		while (car.transform.position.z < end.position.z + 5f)
+		{
+			EngineHost.Run(0.1f);
+		}
 		Near(level.lightZoneTransform.position, car.lightProbeAnchor.position);
-		Near(level.lightZoneTransform.position, ai.lightProbeAnchor.position);
+		int trafficInside = 0;
+		for (int i = 0; i < 100 && trafficInside == 0; i++)
+		{
+			AIController[] inside = TrafficController.instance.cars.Where(ai => ai.isActive && ai.transform.position.z > start.position.z + 6f && ai.transform.position.z < end.position.z - 6f).ToArray();
+			EngineHost.Run(0.2f);
+			foreach (AIController ai in inside.Where(ai => ai.isActive && ai.transform.position.z > start.position.z + 6f && ai.transform.position.z < end.position.z - 6f))
+			{
+				Near(level.darkZoneTransform.position, ai.lightProbeAnchor.position);
+				trafficInside++;
+			}
+		}
+		Assert.True(trafficInside > 0);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

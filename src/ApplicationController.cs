@@ -206,14 +206,14 @@ public class ApplicationController : MonoBehaviour
 		LoadingController.hide();
 		googleProfile = PlayGameServices.getLocalPlayerInfo();
 		DataController.instance.rejectedSignIn = false;
+		if (ApplicationController.googleProfileChanged != null)
+		{
+			ApplicationController.googleProfileChanged();
+		}
 		if (!DataController.instance.offerGooglePlusCompleted)
 		{
 			DataController.instance.offerGooglePlusCompleted = true;
 			DataController.instance.addCoins(OnlineSettings.instance.settings.offerGooglePlusCoins);
-		}
-		if (ApplicationController.googleProfileChanged != null)
-		{
-			ApplicationController.googleProfileChanged();
 		}
 	}
 	

@@ -188,12 +188,11 @@ public class PassCodeController : MonoBehaviour
                             updateKeyCount();
                         }, PopupButtonColor.YELLOW);
                     } else {
+                        // Third code: the car is granted now; OK only goes on to the garage.
+                        CarData car = ApplicationController.getCarWithModel("audi_r8");
+                        car.isPurchased = true;
                         PopupController.display(ScriptLocalization.congratulations, ScriptLocalization.freecarunlocked);
                         PopupController.addButton(ScriptLocalization.ok, delegate {
-                            // Third code: the car is marked as purchased only when the player taps
-                            // OK.
-                            CarData car = ApplicationController.getCarWithModel("audi_r8");
-                            car.isPurchased = true;
                             hide();
                             MenuController.instance.displaySelectedCarModelInGarage("audi_r8");
                         }, PopupButtonColor.YELLOW);

@@ -65,10 +65,9 @@ public class ShopTests : GameTest
 		Data.codes = 2;
 		screen = Do("press Enter a Key", "type " + GetKey("friend-" + Guid.NewGuid()), "press Done");
 		Assert.Contains("Popup/Container/Message: You collected three keys and unlocked your free car!", screen);
-		Assert.False(Car("audi_r8").isPurchased);
+		Assert.True(Car("audi_r8").isPurchased);
 		screen = Do("press OK");
 		Assert.Equal(3, Data.codes);
-		Assert.True(Car("audi_r8").isPurchased);
 		Assert.Contains("Canvas/Garage/Container/Title: Garage", screen);
 		Assert.DoesNotContain("PassCode/Container", screen);
 		Assert.Empty(EngineHost.Exceptions);

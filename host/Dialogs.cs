@@ -1,6 +1,7 @@
 // The dialogs both scenes hold, as one prefab would in the editor: the settings panel (its checkboxes and select boxes
 // wired to SettingsController's handlers), the popup with its pool of buttons, and the loading overlay.
 using System.Collections.Generic;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -13,23 +14,23 @@ public static class Dialogs
 	{
 		SettingsController settings = B.Script<SettingsController>("Settings", canvas);
 		Transform ui = (settings.container = B.Ui("Container", settings.transform, false)).transform;
-		B.Label(ui, "Title", "Settings");
-		settings.sfxToggle = Check(ui, "Sound Effects", settings.sfxChanged);
-		settings.musicToggle = Check(ui, "Music", settings.musicChanged);
-		settings.controlList = Select(ui, "Control", settings.controlChanged, "gyro", "buttons", "wheel", "joystick");
+		B.Label(ui, "Title", ScriptLocalization.settings);
+		settings.sfxToggle = Check(ui, ScriptLocalization.sfx, settings.sfxChanged);
+		settings.musicToggle = Check(ui, ScriptLocalization.music, settings.musicChanged);
+		settings.controlList = Select(ui, ScriptLocalization.control, settings.controlChanged, "gyro", "buttons", "wheel", "joystick");
 		settings.cameraList = Select(ui, "Camera", settings.cameraChanged, "back", "hood", "top");
-		settings.accelerationList = Select(ui, "Acceleration", settings.accelerationChanged, "manuel", "auto");
-		settings.qualityList = Select(ui, "Quality", settings.qualityChanged, "low", "medium", "high");
-		settings.languageList = Select(ui, "Language", settings.languageChanged);
+		settings.accelerationList = Select(ui, ScriptLocalization.acceleration, settings.accelerationChanged, "manuel", "auto");
+		settings.qualityList = Select(ui, ScriptLocalization.quality, settings.qualityChanged, "low", "medium", "high");
+		settings.languageList = Select(ui, ScriptLocalization.language, settings.languageChanged);
 		GameObject sensitivity = B.Ui("Sensitivity", ui);
-		B.Label(sensitivity.transform, "Label", "Sensitivity");
+		B.Label(sensitivity.transform, "Label", ScriptLocalization.sensitivity);
 		settings.sensitivitySlider = sensitivity.AddComponent<Slider>();
 		settings.sensitivitySlider.maxValue = 10f;
 		settings.sensitivitySlider.minValue = 1f;
 		settings.sensitivitySlider.onValueChanged.AddListener(settings.sensitivityChanged);
-		settings.resetButton = B.Button(ui, "Reset Game", settings.buttonResetGameClicked).gameObject;
-		settings.signOutButton = B.Button(ui, "Sign Out", settings.buttonSignoutClicked).gameObject;
-		settings.cloudSaveButton = B.Button(ui, "Cloud Save", settings.buttonCloudClicked).gameObject;
+		settings.resetButton = B.Button(ui, ScriptLocalization.resetgame, settings.buttonResetGameClicked).gameObject;
+		settings.signOutButton = B.Button(ui, ScriptLocalization.signout, settings.buttonSignoutClicked).gameObject;
+		settings.cloudSaveButton = B.Button(ui, ScriptLocalization.cloudsave, settings.buttonCloudClicked).gameObject;
 		B.Button(ui, "Close", settings.buttonCloseClicked);
 	}
 
@@ -61,7 +62,7 @@ public static class Dialogs
 	{
 		LoadingController loading = B.Script<LoadingController>("Loading", canvas);
 		loading.container = B.Ui("Container", loading.transform, false);
-		B.Label(loading.container.transform, "Label", "Loading...");
+		B.Label(loading.container.transform, "Label", ScriptLocalization.loading);
 	}
 
 	// The popup: three pooled buttons (an Image with its Button and a label) that addButton hands out.

@@ -4,6 +4,7 @@
 // closed panels start inactive; the theme, traffic and car come from the prefabs when GameController starts.
 using System.Collections.Generic;
 using System.Reflection;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -107,6 +108,7 @@ public static class GameScene
 		sound.enabled = false;
 		sound.audioCarEngine = Source(sound, "audioCarEngine");
 		sound.audioCarBrake = Source(sound, "audioCarBrake");
+		sound.audioCarBrake.clip = B.Clip("brake", 1f);
 		sound.audioMusic = Source(sound, "audioMusic");
 		sound.musicSounds = new[] { B.Clip("race_music_1", 150f), B.Clip("race_music_2", 150f) };
 		List<AudioPool> pools = new List<AudioPool>();
@@ -169,8 +171,8 @@ public static class GameScene
 			text.enabled = false;
 		}
 		hud.nearPassPositions = new[] { new Vector2(240f, 220f), new Vector2(520f, 220f), new Vector2(760f, 220f), new Vector2(1040f, 220f) };
-		hud.gasPedalSprite = Hold(c, "Gas", input.buttonGasPressed, input.buttonGasReleased, () => InputController.isGasPressed);
-		hud.brakePedalSprite = Hold(c, "Brake", input.buttonBrakePressed, input.buttonBrakeReleased, () => InputController.isBrakePressed);
+		hud.gasPedalSprite = Hold(c, ScriptLocalization.gas, input.buttonGasPressed, input.buttonGasReleased, () => InputController.isGasPressed);
+		hud.brakePedalSprite = Hold(c, ScriptLocalization.brake, input.buttonBrakePressed, input.buttonBrakeReleased, () => InputController.isBrakePressed);
 		B.Button(c, "Pause", input.buttonPauseClicked);
 		B.Button(c, "Slow Motion", input.buttonSlowmotionClicked);
 		input.steerButtonsGO = B.Ui("steerButtons", c);
@@ -190,18 +192,18 @@ public static class GameScene
 	{
 		PauseController pause = B.Script<PauseController>("PauseController", canvas);
 		Transform c = (pause.container = B.Ui("Pause", pause.transform, false)).transform;
-		B.Label(c, "title", "PAUSED");
+		B.Label(c, "title", ScriptLocalization.paused);
 		Under(pause, c, "scorePointsLabel", "distancePointsLabel", "nearpassPointsLabel", "highspeedPointsLabel", "wrongLaneRowGO");
 		Under(pause, pause.wrongLaneRowGO.transform, "wronglanePointsLabel");
 		B.Button(c, "Resume", input.buttonResumeClicked);
 		B.Button(c, "Restart", input.buttonRestartClicked);
-		B.Button(c, "Settings", input.buttonSettingsClicked);
+		B.Button(c, ScriptLocalization.settings, input.buttonSettingsClicked);
 		B.Button(c, "Home", input.buttonHomeClicked);
 
 		GameOverController over = B.Script<GameOverController>("GameOverController", canvas);
 		over.enabled = false;
 		c = (over.container = B.Ui("GameOver", over.transform, false)).transform;
-		B.Label(c, "title", "GAME OVER");
+		B.Label(c, "title", ScriptLocalization.gameover);
 		Under(over, c, "scorePointsLabel", "scoreCoinsLabel", "distancePointsLabel", "distanceCoinsLabel", "nearpassPointsLabel", "nearpassCoinsLabel",
 			"highspeedPointsLabel", "highspeedCoinsLabel", "wrongLaneRowGO");
 		Under(over, over.wrongLaneRowGO.transform, "wronglanePointsLabel", "wronglaneCoinsLabel");
@@ -215,22 +217,22 @@ public static class GameScene
 
 		FreeModeSettingsController free = B.Script<FreeModeSettingsController>("FreeModeSettingsController", canvas);
 		c = (free.container = B.Ui("FreeMode", free.transform, false)).transform;
-		B.Label(c, "title", "FREE RIDE");
+		B.Label(c, "title", ScriptLocalization.freeride);
 		Under(free, c, "densitySlider", "speedSlider");
-		B.Label(free.densitySlider.transform, "Label", "Traffic density");
+		B.Label(free.densitySlider.transform, "Label", ScriptLocalization.density);
 		B.Label(free.speedSlider.transform, "Label", "Traffic speed");
 		free.densitySlider.onValueChanged.AddListener(free.densityChanged);
 		free.speedSlider.onValueChanged.AddListener(free.speedChanged);
-		B.Button(c, "Start", free.buttonCloseClicked);
+		B.Button(c, ScriptLocalization.startgame, free.buttonCloseClicked);
 
 		TutorialController tutorial = B.Script<TutorialController>("TutorialController", canvas);
-		string[] texts = { "Tilt your phone to steer. Hold the gas pedal to speed up.", "Drive over 100 km/h for bonus points.", "Tap slow motion to squeeze through traffic." };
+		string[] texts = { ScriptLocalization.tutorialcontrols, ScriptLocalization.tutorialhighspeed, ScriptLocalization.tutorialslowmotion };
 		GameObject[] panels = { Under(tutorial, tutorial.transform, "controlsPanel"), Under(tutorial, tutorial.transform, "highSpeedPanel"), Under(tutorial, tutorial.transform, "slowMotionPanel") };
 		for (int i = 0; i < panels.Length; i++)
 		{
 			panels[i].SetActive(false);
 			B.Label(panels[i].transform, "message", texts[i]);
-			B.Button(panels[i].transform, "OK", tutorial.buttonCloseClicked);
+			B.Button(panels[i].transform, ScriptLocalization.ok, tutorial.buttonCloseClicked);
 		}
 	}
 }

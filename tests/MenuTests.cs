@@ -382,9 +382,9 @@ public class MenuTests : GameTest
 		Assert.Contains("Popup/Container/Title: Lütfen Onayla", screen);
 		Assert.Contains("Popup/Container/Button1/Label: Evet", screen);
 		Relaunch();
-		Assert.Contains("Settings/Container/Language/Value: Turkish", Do("press OK", "press Settings"));
-		screen = Do("press Language <", "key Escape");
-		Assert.Contains("Settings/Container/Language/Value: English", screen);
+		Assert.Contains("Settings/Container/Dil/Value: Turkish", Do("press Tamam", "press Ayarlar"));
+		Assert.Contains("PlayNow/Şimdi Oyna/Label: Şimdi Oyna", screen = Do("press Dil <", "key Escape"));
+		Assert.Contains("Settings/Container/Dil/Value: English", screen);
 		Assert.Contains("Popup/Container/Title: Please Confirm", screen);
 		Assert.Equal("English", LocalizationManager.CurrentLanguage);
 		Assert.Empty(EngineHost.Exceptions);

@@ -206,14 +206,14 @@ public class RaceTests : GameTest
 		string screen = Do("wait 1.5");
 		Assert.Equal(CarStatus.BLINKING, GameController.carStatus);
 		Assert.Equal(25f, Car.currentSpeed);
-		Assert.DoesNotContain("GAME OVER", screen);
+		Assert.DoesNotContain("title: Game Over", screen);
 		Do("wait 1");
 		Assert.Equal(CarStatus.NORMAL, GameController.carStatus);
 		Crash();
-		Assert.Contains("GAME OVER", Do("wait 1.5"));
+		Assert.Contains("title: Game Over", Do("wait 1.5"));
 		Do("press Restart", "wait 1.5");
 		Crash();
-		Assert.DoesNotContain("GAME OVER", Do("wait 1.5"));
+		Assert.DoesNotContain("title: Game Over", Do("wait 1.5"));
 		Assert.Equal(3, GameController.crashCount);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -285,7 +285,7 @@ public class RaceTests : GameTest
 		Assert.True(GameController.timeAttackLeftTime > left);
 		Car.transform.position = new Vector3(-3.5f, 0f, Car.transform.position.z);
 		GameController.timeAttackLeftTime = 0.5f;
-		Assert.Contains("GAME OVER", Do("wait 1"));
+		Assert.Contains("title: Game Over", Do("wait 1"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -316,7 +316,7 @@ public class RaceTests : GameTest
 	public void FreeRideSettingsSetTrafficSpeedAndDensity()
 	{
 		string screen = Race("Free Ride");
-		Assert.Contains("FreeMode/title: FREE RIDE", screen);
+		Assert.Contains("FreeMode/title: Free Ride", screen);
 		Assert.Equal(0f, Time.timeScale);
 		FreeModeSettingsController panel = FreeModeSettingsController.instance;
 		Assert.Equal(0.5f, panel.densitySlider.normalizedValue);
@@ -331,7 +331,7 @@ public class RaceTests : GameTest
 		Assert.InRange(cars.Length, 12, 14);
 		Assert.All(cars, ai => Assert.InRange(ai.speed, 0f, 22f));
 		Crash();
-		Assert.DoesNotContain("GAME OVER", Do("wait 3"));
+		Assert.DoesNotContain("title: Game Over", Do("wait 3"));
 		Assert.Contains("FreeMode/title", Do("press Pause", "press Restart"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -341,7 +341,7 @@ public class RaceTests : GameTest
 	{
 		Race("Two Way");
 		string screen = Do("press Gas", "wait 2", "press Pause");
-		Assert.Contains("PAUSED", screen);
+		Assert.Contains("title: Paused", screen);
 		Assert.Equal(new[] { "0", "0.0 KM", "0", "0.0 sec", "0.0 sec" },
 			new[] { "scorePointsLabel", "distancePointsLabel", "nearpassPointsLabel", "highspeedPointsLabel", "wronglanePointsLabel" }.Select(l => Label(screen, "Pause/.*" + l)));
 		Assert.Equal(0f, Time.timeScale);
@@ -350,7 +350,7 @@ public class RaceTests : GameTest
 		Do("press Close");
 		screen = Do("press Resume");
 		Assert.Contains("timerLabel", screen);
-		Assert.DoesNotContain("PAUSED", screen);
+		Assert.DoesNotContain("title: Paused", screen);
 		Do("wait 1");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(GameStatus.INGAME, GameController.gameStatus);
@@ -370,7 +370,7 @@ public class RaceTests : GameTest
 		GameController.score = 12000f;
 		Crash();
 		string screen = Do("wait 3");
-		Assert.Contains("GAME OVER", screen);
+		Assert.Contains("title: Game Over", screen);
 		Assert.DoesNotContain("wronglane", screen);
 		Assert.Equal("12,000", Label(screen, "scorePointsLabel"));
 		Assert.Equal("+120", Label(screen, "scoreCoinsLabel"));

@@ -19,7 +19,6 @@ public static class MenuScene
 		GameObject analytics = new GameObject("GAv3");
 		analytics.AddComponent<GoogleAnalyticsV3>();
 		app.analyticsPrefab = EngineHost.Asset(analytics);
-		app.lowEndiPhones = new List<iPhoneGeneration> { iPhoneGeneration.iPhone3GS, iPhoneGeneration.iPodTouch3Gen, iPhoneGeneration.iPad1Gen, iPhoneGeneration.iPhone4, iPhoneGeneration.iPodTouch4Gen };
 		B.Script<DataController>("DataController");
 		SettingsData settings = JsonConvert.DeserializeObject<SettingsData>(Resources.Load<TextAsset>("settings").text);
 		B.Script<OnlineSettings>("OnlineSettings").settings = settings;

@@ -184,7 +184,7 @@ public static class Player
 		for (int i = 0; i + 1 < n.Length; i += 4)
 		{
 			Vector2 delta = i + 3 < n.Length ? new Vector2(n[i + 2], n[i + 3]) : Vector2.zero;
-			touches.Add(new Touch { fingerId = i / 4, position = new Vector2(n[i], n[i + 1]) + delta, deltaPosition = delta, phase = delta == Vector2.zero ? TouchPhase.Began : TouchPhase.Moved });
+			touches.Add(new Touch { position = new Vector2(n[i], n[i + 1]) + delta, deltaPosition = delta, phase = delta == Vector2.zero ? TouchPhase.Began : TouchPhase.Moved });
 		}
 		Input.SetTouches(touches.ToArray());
 	}

@@ -57,14 +57,4 @@ public static class EtceteraAndroidManager
 {
 	// Raised with the notification's extra data when the player opens the game from a notification.
 	public static event Action<string> notificationReceivedEvent;
-
-	// Host: the player opened the game from a notification carrying this extra data.
-	public static void deliverNotificationOpened(string extraData)
-	{
-		EtceteraAndroid.calls.Add("(notification opened) " + extraData);
-		if (notificationReceivedEvent != null)
-		{
-			notificationReceivedEvent(extraData);
-		}
-	}
 }

@@ -32,8 +32,6 @@ public static class GPGManager
 		PlayGameServices.calls.Add("(quest reward claimed) " + questId + " " + milestoneId);
 		Console.WriteLine("[games] quest reward claimed: " + questId);
 		GPGQuestMilestone milestone = new GPGQuestMilestone();
-		milestone.questId = questId;
-		milestone.milestoneId = milestoneId;
 		milestone.rewardData = rewardData;
 		if (questClaimedRewardsForQuestMilestoneEvent != null)
 		{

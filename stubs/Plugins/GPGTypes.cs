@@ -23,8 +23,6 @@ public class GPGQuest
 
 public class GPGQuestMilestone
 {
-	public string questId;
-	public string milestoneId;
 	// The milestone's reward as the service's JSON text.
 	public string rewardData;
 }

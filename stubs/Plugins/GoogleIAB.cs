@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 public static class GoogleIAB
 {
-	// Everything the game asked, in order, e.g. "init", "queryInventory coinpack1,coinpack2", "purchaseProduct starter_pack".
-	public static readonly List<string> calls = new List<string>();
 	// Product ids consumed after a purchase, in order.
 	public static readonly List<string> consumedProducts = new List<string>();
 
@@ -20,20 +18,17 @@ public static class GoogleIAB
 
 	public static void init(string publicKey)
 	{
-		calls.Add("init");
 		GoogleIABManager.raiseBillingSupported();
 	}
 
 	// Answers the query: no purchases and no listing for any of the skus.
 	public static void queryInventory(string[] skus)
 	{
-		calls.Add("queryInventory " + (skus == null ? string.Empty : string.Join(",", skus)));
 		GoogleIABManager.raiseQueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
 	}
 
 	public static void consumeProducts(string[] skus)
 	{
-		calls.Add("consumeProducts " + (skus == null ? string.Empty : string.Join(",", skus)));
 		if (skus == null)
 		{
 			return;
@@ -44,7 +39,6 @@ public static class GoogleIAB
 	// The purchase dialog for one product: fails with a message, or succeeds when a test allows it.
 	internal static void purchaseProduct(string sku)
 	{
-		calls.Add("purchaseProduct " + sku);
 		if (testPurchaseSucceeds)
 		{
 			GooglePurchase purchase = new GooglePurchase();
@@ -62,13 +56,11 @@ public static class GoogleIAB
 
 	internal static void consumeProduct(string sku)
 	{
-		calls.Add("consumeProduct " + sku);
 		consumedProducts.Add(sku);
 	}
 
 	internal static void reset()
 	{
-		calls.Clear();
 		consumedProducts.Clear();
 		testPurchaseSucceeds = false;
 		orderCount = 0;

@@ -25,10 +25,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return value.hiddenValue ^ value.cryptoKey;
 		}
-
-		public override string ToString()
-		{
-			return ((int)this).ToString();
-		}
 	}
 }

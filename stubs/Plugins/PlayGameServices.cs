@@ -1,5 +1,5 @@
 // Stand-in for the Play Games Services plugin (PlayGameServices): a games service kept on this device, with a
-// local player who signs in, scores, events, achievements and saved-game snapshots, all in memory.
+// local player who signs in, scores, achievements and saved-game snapshots, all in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +10,6 @@ public static class PlayGameServices
 	public static readonly List<string> calls = new List<string>();
 	// Best score per leaderboard id.
 	public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-	// Total increments per event id.
-	public static readonly Dictionary<string, long> events = new Dictionary<string, long>();
 	// Unlocked achievement ids, in unlock order.
 	public static readonly List<string> achievements = new List<string>();
 	// Saved games by name (a test may remove one to make a later load fail).
@@ -101,13 +99,6 @@ public static class PlayGameServices
 	public static void incrementEvent(string eventId, int steps)
 	{
 		calls.Add("incrementEvent " + eventId + " " + steps);
-		if (signedInPlayer == null)
-		{
-			return;
-		}
-		long total;
-		events.TryGetValue(eventId, out total);
-		events[eventId] = total + steps;
 	}
 
 	public static void submitScore(string leaderboardId, long score, string scoreTag)
@@ -253,7 +244,6 @@ public static class PlayGameServices
 	{
 		calls.Clear();
 		scores.Clear();
-		events.Clear();
 		achievements.Clear();
 		snapshots.Clear();
 		signInFails = false;

@@ -8,7 +8,6 @@ public static class PluginStandIns
 		GoogleIAB.reset();
 		IAP.reset();
 		AdMobAndroid.reset();
-		FacebookAndroid.reset();
 		EtceteraAndroid.reset();
 		GoogleAnalyticsV3.reset();
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.reset();

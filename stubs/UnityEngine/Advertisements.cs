@@ -7,7 +7,6 @@ namespace UnityEngine.Advertisements
 	public enum ShowResult
 	{
 		Failed,
-		Skipped,
 		Finished
 	}
 
@@ -25,21 +24,16 @@ namespace UnityEngine.Advertisements
 			NONE = 0,
 			ERROR = 1,
 			WARNING = 2,
-			INFO = 4,
-			DEBUG = 8
+			INFO = 4
 		}
 		public static bool isSupported { get { return true; } }
 		public static bool isInitialized { get; private set; }
 		public static bool allowPrecache { get; set; } = true;
 		public static DebugLevel debugLevel { get; set; } = DebugLevel.ERROR | DebugLevel.WARNING | DebugLevel.INFO;
-		// The app id given to Initialize, and how many ads were shown (for tests).
-		public static string appId { get; private set; }
-		public static bool testMode { get; private set; }
+		// How many ads were shown (for tests).
 		public static int shownCount { get; private set; }
 		public static void Initialize(string appId, bool testMode)
 		{
-			Advertisement.appId = appId;
-			Advertisement.testMode = testMode;
 			isInitialized = true;
 		}
 		public static bool isReady()
@@ -64,8 +58,6 @@ namespace UnityEngine.Advertisements
 			isInitialized = false;
 			allowPrecache = true;
 			debugLevel = DebugLevel.ERROR | DebugLevel.WARNING | DebugLevel.INFO;
-			appId = null;
-			testMode = false;
 			shownCount = 0;
 		}
 	}

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public string target;
 		public string method;
 		public object[] args;
-		public bool isStatic;
 		public override string ToString()
 		{
 			return (method == "<init>" ? "new " + target : target + "." + method) + "(" + AndroidJavaObject.FormatArgs(args) + ")";
@@ -35,7 +34,7 @@ namespace UnityEngine
 		{
 			this.className = className;
 			description = className;
-			Record(className, "<init>", args, false);
+			Record(className, "<init>", args);
 		}
 		// A class reference (no call) or an object given back by a call.
 		internal AndroidJavaObject(string className, string description)
@@ -45,23 +44,23 @@ namespace UnityEngine
 		}
 		public void Call(string methodName, params object[] args)
 		{
-			Record(description, methodName, args, false);
+			Record(description, methodName, args);
 			RunRunnables(methodName, args);
 		}
 		public T Call<T>(string methodName, params object[] args)
 		{
-			AndroidJavaCall call = Record(description, methodName, args, false);
+			AndroidJavaCall call = Record(description, methodName, args);
 			RunRunnables(methodName, args);
 			return Result<T>(call.ToString());
 		}
 		public void CallStatic(string methodName, params object[] args)
 		{
-			Record(className, methodName, args, true);
+			Record(className, methodName, args);
 			RunRunnables(methodName, args);
 		}
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			AndroidJavaCall call = Record(className, methodName, args, true);
+			AndroidJavaCall call = Record(className, methodName, args);
 			RunRunnables(methodName, args);
 			return Result<T>(call.ToString());
 		}
@@ -92,13 +91,12 @@ namespace UnityEngine
 				return (T)(object)new AndroidJavaObject("java.lang.Object", description);
 			return default(T);
 		}
-		private static AndroidJavaCall Record(string target, string method, object[] args, bool isStatic)
+		private static AndroidJavaCall Record(string target, string method, object[] args)
 		{
 			AndroidJavaCall call = new AndroidJavaCall();
 			call.target = target;
 			call.method = method;
 			call.args = args ?? new object[0];
-			call.isStatic = isStatic;
 			calls.Add(call);
 			Console.WriteLine("[android] " + call);
 			return call;

@@ -1,7 +1,6 @@
 // Stand-in for the engine's Component, Behaviour and MonoBehaviour (UnityEngine): parts of a GameObject; a Behaviour can
 // be enabled or not; a MonoBehaviour is a script: the engine calls its Awake, OnEnable, Start, Update, LateUpdate,
 // OnDisable, OnDestroy (private ones too) and runs its coroutines and Invoke calls.
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -16,7 +15,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public override string name
 		{
@@ -39,8 +37,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 
@@ -104,11 +100,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine)
 		{
 			Engine.StopCoroutines(co => co.owner == this && co.routine == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(co => co.owner == this && co.methodName == methodName);
 		}
 
 		// Calls the method (private ones too) after `time` seconds of scaled time.

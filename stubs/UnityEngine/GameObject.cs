@@ -174,31 +174,6 @@ namespace UnityEngine
 			}
 		}
 
-		// The active, non-asset object with this name (or "a/b" path from a root object).
-		public static GameObject Find(string name)
-		{
-			string[] path = name.Split('/');
-			foreach (GameObject go in Engine.objects.ToArray())
-			{
-				if (go.isAsset || !go.activeInHierarchy || go.name != path[path.Length - 1])
-				{
-					continue;
-				}
-				Transform t = go.transform;
-				bool match = true;
-				for (int i = path.Length - 2; i >= 0 && match; i--)
-				{
-					t = t.parentRaw;
-					match = t != null && t.name == path[i];
-				}
-				if (match && (path.Length == 1 || t.parentRaw == null))
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
 		// This object and all below it, parents before children.
 		internal List<GameObject> Subtree()
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 
@@ -22,7 +21,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
@@ -37,7 +35,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
 		public static int touchCount { get { return touchList.Count; } }

@@ -10,13 +10,5 @@ namespace UnityEngine
 
 	public enum iPhoneGeneration
 	{
-		Unknown = 0,
-		iPhone3GS = 3,
-		iPodTouch3Gen = 5,
-		iPad1Gen = 7,
-		iPhone4 = 8,
-		iPodTouch4Gen = 9,
-		iPad2Gen = 10,
-		iPhone4S = 11
 	}
 }

@@ -45,11 +45,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Instantiate(original);

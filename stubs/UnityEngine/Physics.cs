@@ -20,23 +20,17 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public float distance;
-		public Collider collider;
 	}
 
 	public class Collider : Component
 	{
-		private bool _enabled = true;
-
-		public bool enabled { get { return _enabled; } set { _enabled = value; } }
-
 		internal virtual Vector3 boxCenter { get { return Vector3.zero; } }
 		internal virtual Vector3 boxSize { get { return Vector3.one; } }
 
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
-			if (!_enabled || !gameObject.activeInHierarchy)
+			if (!gameObject.activeInHierarchy)
 			{
 				return false;
 			}
@@ -85,8 +79,6 @@ namespace UnityEngine
 			Vector3 normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
 			hitInfo.point = point;
 			hitInfo.normal = (t.rotation * normal).normalized;
-			hitInfo.distance = distance;
-			hitInfo.collider = this;
 			return true;
 		}
 	}

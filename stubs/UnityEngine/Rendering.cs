@@ -78,17 +78,12 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture(mainTexID); } set { SetTexture(mainTexID, value); } }
 		// -1 means "the shader's queue" (2000, geometry).
 		public int renderQueue { get { return _renderQueue < 0 ? 2000 : _renderQueue; } set { _renderQueue = value; } }
-		public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 		public void SetFloat(int nameID, float value) { floats[nameID] = value; }
-		public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
 		public float GetFloat(int nameID) { float v; return floats.TryGetValue(nameID, out v) ? v : 0f; }
 		public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
 		public void SetTexture(int nameID, Texture value) { textures[nameID] = value; }
-		public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
 		public Texture GetTexture(int nameID) { Texture t; return textures.TryGetValue(nameID, out t) ? t : null; }
-		public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
 		public void SetColor(int nameID, Color value) { colors[nameID] = value; }
-		public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
 		public Color GetColor(int nameID) { Color c; return colors.TryGetValue(nameID, out c) ? c : Color.white; }
 	}
 
@@ -97,7 +92,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 		private static readonly Dictionary<string, int> propertyIDs = new Dictionary<string, int>();
-		public static int warmupCount { get; private set; }
 		private Shader(string name)
 		{
 			this.name = name;
@@ -125,9 +119,9 @@ namespace UnityEngine
 				return id;
 			}
 		}
-		// Nothing to compile here; counted so a test can see that it was asked for.
-		public static void WarmupAllShaders() { warmupCount++; }
-		internal static void ResetState() { shaders.Clear(); warmupCount = 0; }
+		// Nothing to compile here.
+		public static void WarmupAllShaders() { }
+		internal static void ResetState() { shaders.Clear(); }
 	}
 
 	// Vertex and uv arrays; the getters give copies, as the engine does, so changes need assigning back.
@@ -135,7 +129,6 @@ namespace UnityEngine
 	{
 		private Vector3[] _vertices = new Vector3[0];
 		private Vector2[] _uv = new Vector2[0];
-		private bool dynamic;
 		internal MeshFilter owner;   // the filter this mesh was copied for by MeshFilter.mesh
 		public Mesh()
 		{
@@ -145,11 +138,10 @@ namespace UnityEngine
 			name = source.name + " Instance";
 			_vertices = (Vector3[])source._vertices.Clone();
 			_uv = (Vector2[])source._uv.Clone();
-			dynamic = source.dynamic;
 		}
 		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
-		public void MarkDynamic() { dynamic = true; }
+		public void MarkDynamic() { }
 		// Bounds are not kept (nothing is culled here).
 		public void RecalculateBounds() { }
 	}
@@ -182,15 +174,13 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		protected int _width;
-		protected int _height;
-		public virtual int width { get { return _width; } }
-		public virtual int height { get { return _height; } }
 	}
 
 	// A blank picture of a size: nothing is drawn, so ReadPixels reads blank pixels and EncodeToPNG gives a valid black PNG.
 	public class Texture2D : Texture
 	{
+		private int _width;
+		private int _height;
 		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
 		{
@@ -278,30 +268,17 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth { get; private set; }
-		public RenderTexture(int width, int height, int depth)
-		{
-			_width = width;
-			_height = height;
-			this.depth = depth;
-		}
 	}
 
 	// A picture cut from a texture (the host makes the blank art with Create).
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		private Sprite()
 		{
 		}
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite sprite = new Sprite();
-			sprite.texture = texture;
-			sprite.rect = rect;
-			sprite.pivot = pivot;
 			sprite.name = texture != null ? texture.name : "";
 			return sprite;
 		}

@@ -65,17 +65,10 @@ namespace UnityEngine
 	{
 		private readonly byte[] data;
 
-		public TextAsset(string text)
-		{
-			data = Encoding.UTF8.GetBytes(text ?? "");
-		}
-
 		internal TextAsset(byte[] data)
 		{
 			this.data = data;
 		}
-
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 
 		public string text
 		{

@@ -17,11 +17,8 @@ namespace UnityEngine
 		private byte[] data = new byte[0];
 		private string failure;
 
-		public string url { get; private set; }
-
 		public WWW(string url)
 		{
-			this.url = url;
 			string target = url;
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
 			if (url != null && !string.IsNullOrEmpty(server) && url.StartsWith(GameServer, StringComparison.OrdinalIgnoreCase))
@@ -63,7 +60,6 @@ namespace UnityEngine
 			return done;
 		}
 
-		public bool isDone { get { return done; } }
 		public string error { get { return done ? failure : null; } }
 		public byte[] bytes { get { return done ? data : new byte[0]; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(data) : ""; } }

@@ -1,7 +1,4 @@
 // Stand-in for the engine's Color (UnityEngine): RGBA floats, 0..1 for display, converts to and from Color32.
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -34,26 +31,9 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-
-		public static bool operator ==(Color a, Color b)
-		{
-			Color d = a - b;
-			return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Color a, Color b) { return !(a == b); }
-
 		public override bool Equals(object other)
 		{
 			return other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-		}
-
-		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

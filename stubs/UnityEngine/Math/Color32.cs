@@ -1,7 +1,4 @@
 // Stand-in for the engine's Color32 (UnityEngine): RGBA bytes 0..255; converts to and from Color (clamped to 0..1).
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color32
@@ -38,11 +35,6 @@ namespace UnityEngine
 		public static implicit operator Color(Color32 c)
 		{
 			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 		}
 	}
 }

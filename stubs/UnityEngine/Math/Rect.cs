@@ -1,6 +1,4 @@
 // Stand-in for the engine's Rect (UnityEngine): an axis-aligned rectangle from its corner (x, y) and size.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Rect
@@ -30,11 +28,6 @@ namespace UnityEngine
 		public bool Overlaps(Rect other)
 		{
 			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 		}
 	}
 }

@@ -21,10 +21,6 @@ public class SelectBox : MonoBehaviour
 
 	private int selectedIndex;
 
-	/// <summary>
-	/// A value that is not among the options is shown as it is; the next click then goes to the
-	/// first option, a previous click to the last.
-	/// </summary>
 	public void setValue(string value)
 	{
 		selectedIndex = options.IndexOf(value);
@@ -43,19 +39,8 @@ public class SelectBox : MonoBehaviour
 
 	private void step(int direction)
 	{
-		if (options.Count == 0)
-		{
-			return;
-		}
 		MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
-		if (selectedIndex < 0)
-		{
-			selectedIndex = direction > 0 ? 0 : options.Count - 1;
-		}
-		else
-		{
-			selectedIndex = (selectedIndex + direction + options.Count) % options.Count;
-		}
+		selectedIndex = (selectedIndex + direction + options.Count) % options.Count;
 		string value = options[selectedIndex];
 		valueLabel.text = value;
 		onValueChanged.Invoke(value);

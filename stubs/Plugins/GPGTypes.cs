@@ -1,6 +1,5 @@
 // Stand-in for the Play Games Services plugin's data types (GPGPlayerInfo, GPGQuest, GPGQuestMilestone, GPGSnapshot,
 // GPGSnapshotMetadata, GPGSnapshotConflictPolicy): plain holders of what the service hands the game.
-using System;
 
 public class GPGPlayerInfo
 {
@@ -33,11 +32,6 @@ public class GPGSnapshotMetadata
 	public string description;
 	// Increases with every save, so the newest snapshot has the highest value.
 	public long lastModifiedTimestamp;
-
-	internal GPGSnapshotMetadata copy()
-	{
-		return (GPGSnapshotMetadata)MemberwiseClone();
-	}
 }
 
 public class GPGSnapshot

@@ -20,7 +20,6 @@ public class GoTweenConfig
 		public bool isVector;
 		public float floatEnd;
 		public Vector3 vectorEnd;
-		public bool isRelative;
 	}
 
 	internal readonly List<Property> properties = new List<Property>();
@@ -37,13 +36,12 @@ public class GoTweenConfig
 		return this;
 	}
 
-	// Tweens the target's float property or field called propertyName to endValue (or by endValue when relative).
+	// Tweens the target's float property called propertyName to endValue (the game never tweens relatively).
 	public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative)
 	{
 		Property property = new Property();
 		property.name = propertyName;
 		property.floatEnd = endValue;
-		property.isRelative = isRelative;
 		properties.Add(property);
 		return this;
 	}
@@ -61,10 +59,6 @@ public static class Go
 
 	public static void to(object target, float duration, GoTweenConfig config)
 	{
-		if (target == null)
-		{
-			throw new ArgumentNullException("target");
-		}
 		if (!runner)
 		{
 			GameObject holder = new GameObject("[Go tweens]");
@@ -84,28 +78,8 @@ internal class GoTweenRunner : MonoBehaviour
 		{
 			public GoTweenConfig.Property property;
 			public PropertyInfo propertyInfo;
-			public FieldInfo fieldInfo;
 			public float floatStart;
-			public float floatEnd;
 			public Vector3 vectorStart;
-			public Vector3 vectorEnd;
-
-			public object read(object target)
-			{
-				return propertyInfo != null ? propertyInfo.GetValue(target) : fieldInfo.GetValue(target);
-			}
-
-			public void write(object target, object value)
-			{
-				if (propertyInfo != null)
-				{
-					propertyInfo.SetValue(target, value);
-				}
-				else
-				{
-					fieldInfo.SetValue(target, value);
-				}
-			}
 		}
 
 		public readonly object target;
@@ -120,22 +94,11 @@ internal class GoTweenRunner : MonoBehaviour
 			this.target = target;
 			this.duration = duration;
 			updateType = config.updateType;
-			const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
 			foreach (GoTweenConfig.Property property in config.properties)
 			{
 				Channel channel = new Channel();
 				channel.property = property;
-				Type valueType = property.isVector ? typeof(Vector3) : typeof(float);
-				channel.propertyInfo = target.GetType().GetProperty(property.name, flags);
-				if (channel.propertyInfo == null || channel.propertyInfo.PropertyType != valueType || !channel.propertyInfo.CanWrite)
-				{
-					channel.propertyInfo = null;
-					channel.fieldInfo = target.GetType().GetField(property.name, flags);
-					if (channel.fieldInfo == null || channel.fieldInfo.FieldType != valueType)
-					{
-						throw new ArgumentException(target.GetType().Name + " has no writable " + valueType.Name + " property named " + property.name);
-					}
-				}
+				channel.propertyInfo = target.GetType().GetProperty(property.name, BindingFlags.Public | BindingFlags.Instance);
 				channels.Add(channel);
 			}
 		}
@@ -160,13 +123,11 @@ internal class GoTweenRunner : MonoBehaviour
 				{
 					if (channel.property.isVector)
 					{
-						channel.vectorStart = (Vector3)channel.read(target);
-						channel.vectorEnd = channel.property.vectorEnd;
+						channel.vectorStart = (Vector3)channel.propertyInfo.GetValue(target);
 					}
 					else
 					{
-						channel.floatStart = (float)channel.read(target);
-						channel.floatEnd = channel.property.isRelative ? channel.floatStart + channel.property.floatEnd : channel.property.floatEnd;
+						channel.floatStart = (float)channel.propertyInfo.GetValue(target);
 					}
 				}
 			}
@@ -176,11 +137,11 @@ internal class GoTweenRunner : MonoBehaviour
 			{
 				if (channel.property.isVector)
 				{
-					channel.write(target, channel.vectorStart + (channel.vectorEnd - channel.vectorStart) * t);
+					channel.propertyInfo.SetValue(target, channel.vectorStart + (channel.property.vectorEnd - channel.vectorStart) * t);
 				}
 				else
 				{
-					channel.write(target, channel.floatStart + (channel.floatEnd - channel.floatStart) * t);
+					channel.propertyInfo.SetValue(target, channel.floatStart + (channel.property.floatEnd - channel.floatStart) * t);
 				}
 			}
 			return t >= 1f;

@@ -20,8 +20,7 @@ namespace I2.Loc
 		private static string savedLanguagePath;
 
 		// The language texts are given in; starts as the saved choice, else the first language of the source. Only a language the source
-		// has can be set (a name with a region, e.g. "English (United States)", selects its language); another
-		// name is ignored.
+		// has can be set; another name is ignored.
 		public static string CurrentLanguage
 		{
 			get
@@ -32,7 +31,7 @@ namespace I2.Loc
 			set
 			{
 				load();
-				string language = find(value, true);
+				string language = find(value);
 				if (language == null)
 				{
 					UnityEngine.Debug.Log("LocalizationManager: no language " + value + "; staying with " + currentLanguage);
@@ -56,11 +55,11 @@ namespace I2.Loc
 			return null;
 		}
 
-		// Whether the source has the language; with allowRegion, "Turkish (Turkey)" counts as Turkish.
-		public static bool HasLanguage(string language, bool allowRegion = true)
+		// Whether the source has the language.
+		public static bool HasLanguage(string language, bool allowRegion)
 		{
 			load();
-			return find(language, allowRegion) != null;
+			return find(language) != null;
 		}
 
 		// The source's languages, as a new list each call.
@@ -70,23 +69,14 @@ namespace I2.Loc
 			return new List<string>(languageNames);
 		}
 
-		private static string find(string language, bool allowRegion)
+		private static string find(string language)
 		{
-			if (string.IsNullOrEmpty(language))
-			{
-				return null;
-			}
 			foreach (string name in languageNames)
 			{
 				if (string.Equals(name, language, StringComparison.OrdinalIgnoreCase))
 				{
 					return name;
 				}
-			}
-			int region = language.IndexOf(" (", StringComparison.Ordinal);
-			if (allowRegion && region > 0)
-			{
-				return find(language.Substring(0, region), false);
 			}
 			return null;
 		}
@@ -101,17 +91,13 @@ namespace I2.Loc
 			if (saved != savedLanguagePath)
 			{
 				savedLanguagePath = saved;
-				currentLanguage = (File.Exists(saved) ? find(File.ReadAllText(saved).Trim(), true) : null) ?? languageNames[0];
+				currentLanguage = (File.Exists(saved) ? find(File.ReadAllText(saved).Trim()) : null) ?? languageNames[0];
 			}
 		}
 
 		private static void loadSource()
 		{
 			string path = Path.Combine(AppContext.BaseDirectory, "Resources", SourceFile);
-			if (!File.Exists(path))
-			{
-				throw new FileNotFoundException("The language source is missing", path);
-			}
 			JObject source = JObject.Parse(File.ReadAllText(path));
 			List<string> names = new List<string>();
 			Dictionary<string, Dictionary<string, string>> texts = new Dictionary<string, Dictionary<string, string>>();
@@ -124,10 +110,6 @@ namespace I2.Loc
 				}
 				names.Add(language.Name);
 				texts[language.Name] = terms;
-			}
-			if (names.Count == 0)
-			{
-				throw new InvalidDataException("The language source " + path + " has no languages");
 			}
 			languageNames = names;
 			languages = texts;

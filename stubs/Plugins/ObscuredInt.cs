@@ -1,5 +1,5 @@
 // Stand-in for the anti-cheat plugin's protected int (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt): an int kept
-// in memory XOR-ed with a per-value key, converting to and from int.
+// as it is, converting to and from int.
 using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
@@ -8,12 +8,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	public struct ObscuredInt
 	{
 		private int hiddenValue;
-		private int cryptoKey;
 
 		private ObscuredInt(int value)
 		{
-			cryptoKey = Environment.TickCount | 1;
-			hiddenValue = value ^ cryptoKey;
+			hiddenValue = value;
 		}
 
 		public static implicit operator ObscuredInt(int value)
@@ -23,7 +21,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator int(ObscuredInt value)
 		{
-			return value.hiddenValue ^ value.cryptoKey;
+			return value.hiddenValue;
 		}
 	}
 }

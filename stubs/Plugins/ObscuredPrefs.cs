@@ -1,8 +1,6 @@
 // Stand-in for the anti-cheat plugin's saved preferences (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs): ints,
 // floats, bools, strings and int lists kept as JSON in a file under Application.persistentDataPath, read on first use
-// (and again when the path or the file changes) and written on every change.
-using System;
-using System.Collections.Generic;
+// (and again when the path changes) and written on every change.
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,8 +14,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		private static JObject values;
 		private static string loadedPath;
-		private static DateTime loadedStamp;
-		private static long loadedLength = -1;
 
 		// The file the prefs live in.
 		public static string FilePath
@@ -139,47 +135,23 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			save();
 		}
 
-		// The values in memory, read from the file when not read yet, when persistentDataPath now points elsewhere,
-		// or when the file was changed or removed by someone else since it was last read or written here.
+		// The values in memory, read from the file when not read yet or when persistentDataPath now points elsewhere.
 		private static JObject load()
 		{
 			string path = FilePath;
-			FileInfo file = new FileInfo(path);
-			bool fileChanged = file.Exists ? (file.LastWriteTimeUtc != loadedStamp || file.Length != loadedLength) : loadedLength >= 0;
-			if (values != null && path == loadedPath && !fileChanged)
+			if (values != null && path == loadedPath)
 			{
 				return values;
 			}
-			values = new JObject();
 			loadedPath = path;
-			loadedLength = -1;
-			if (file.Exists)
-			{
-				try
-				{
-					values = JObject.Parse(File.ReadAllText(path));
-				}
-				catch (JsonException)
-				{
-					Debug.Log("ObscuredPrefs: " + path + " is not a valid prefs file; starting empty");
-					values = new JObject();
-				}
-				loadedStamp = file.LastWriteTimeUtc;
-				loadedLength = file.Length;
-			}
+			values = File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
 			return values;
 		}
 
 		private static void save()
 		{
-			string path = loadedPath;
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			string temp = path + ".tmp";
-			File.WriteAllText(temp, values.ToString(Formatting.Indented));
-			File.Move(temp, path, true);
-			FileInfo file = new FileInfo(path);
-			loadedStamp = file.LastWriteTimeUtc;
-			loadedLength = file.Length;
+			Directory.CreateDirectory(Path.GetDirectoryName(loadedPath));
+			File.WriteAllText(loadedPath, values.ToString(Formatting.Indented));
 		}
 
 		// Forgets the values in memory; the next use reads the file again.
@@ -187,7 +159,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			values = null;
 			loadedPath = null;
-			loadedLength = -1;
 		}
 	}
 }

@@ -74,15 +74,11 @@ public static class PlayGameServices
 		GPGManager.raiseUserSignedOut();
 	}
 
-	// The signed-in player (a copy), or null when nobody is signed in.
+	// The signed-in player, or null when nobody is signed in.
 	public static GPGPlayerInfo getLocalPlayerInfo()
 	{
 		calls.Add("getLocalPlayerInfo");
-		if (signedInPlayer == null)
-		{
-			return null;
-		}
-		return new GPGPlayerInfo(signedInPlayer.playerId, signedInPlayer.name, signedInPlayer.avatarUrl);
+		return signedInPlayer;
 	}
 
 	public static void unlockAchievement(string achievementId)
@@ -174,7 +170,7 @@ public static class PlayGameServices
 		metadata.lastModifiedTimestamp = ++snapshotClock;
 		GPGSnapshot snapshot = new GPGSnapshot();
 		snapshot.metadata = metadata;
-		snapshot.snapshotData = data == null ? null : (byte[])data.Clone();
+		snapshot.snapshotData = data;
 		snapshot.hasDataAvailable = data != null && data.Length > 0;
 		snapshots[snapshotName] = snapshot;
 	}
@@ -194,11 +190,7 @@ public static class PlayGameServices
 		}
 		else
 		{
-			GPGSnapshot copy = new GPGSnapshot();
-			copy.metadata = saved.metadata.copy();
-			copy.snapshotData = saved.snapshotData == null ? null : (byte[])saved.snapshotData.Clone();
-			copy.hasDataAvailable = saved.hasDataAvailable;
-			GPGManager.raiseLoadSnapshotSucceeded(copy);
+			GPGManager.raiseLoadSnapshotSucceeded(saved);
 		}
 	}
 
@@ -216,7 +208,7 @@ public static class PlayGameServices
 		if (newest != null)
 		{
 			Console.WriteLine("[games] saved game chosen: " + newest.metadata.name);
-			GPGManager.raiseSnapshotListUserSelectedSnapshot(newest.metadata.copy());
+			GPGManager.raiseSnapshotListUserSelectedSnapshot(newest.metadata);
 		}
 		else if (allowAddButton)
 		{

@@ -63,7 +63,7 @@ public static class AdMobAndroid
 		Console.WriteLine("[ads] interstitial shown");
 	}
 
-	internal static void reset()
+	internal static void Reset()
 	{
 		calls.Clear();
 		bannerShown = false;

@@ -45,7 +45,7 @@ public static class EtceteraAndroid
 		scheduled.Remove(notificationId);
 	}
 
-	internal static void reset()
+	internal static void Reset()
 	{
 		calls.Clear();
 		scheduled.Clear();

@@ -52,7 +52,7 @@ public class GoogleAnalyticsV3 : MonoBehaviour
 		Console.WriteLine("[analytics] " + hit);
 	}
 
-	internal static void reset()
+	internal static void Reset()
 	{
 		hits.Clear();
 	}

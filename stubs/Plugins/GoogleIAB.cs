@@ -59,7 +59,7 @@ public static class GoogleIAB
 		consumedProducts.Add(sku);
 	}
 
-	internal static void reset()
+	internal static void Reset()
 	{
 		consumedProducts.Clear();
 		testPurchaseSucceeds = false;

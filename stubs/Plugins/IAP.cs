@@ -41,7 +41,7 @@ public static class IAP
 		GoogleIAB.purchaseProduct(productId);
 	}
 
-	internal static void reset()
+	internal static void Reset()
 	{
 		calls.Clear();
 	}

@@ -116,7 +116,7 @@ namespace I2.Loc
 		}
 
 		// Back to the start: the choice is read again from the data folder.
-		internal static void reset()
+		internal static void Reset()
 		{
 			savedLanguagePath = null;
 		}

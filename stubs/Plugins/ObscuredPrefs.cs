@@ -155,7 +155,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		// Forgets the values in memory; the next use reads the file again.
-		internal static void reset()
+		internal static void Reset()
 		{
 			values = null;
 			loadedPath = null;

@@ -232,7 +232,7 @@ public static class PlayGameServices
 	}
 
 	// Back to a fresh service: nobody signed in, nothing recorded or saved.
-	internal static void reset()
+	internal static void Reset()
 	{
 		calls.Clear();
 		scores.Clear();

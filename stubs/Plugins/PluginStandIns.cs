@@ -4,14 +4,14 @@ public static class PluginStandIns
 {
 	public static void Reset()
 	{
-		PlayGameServices.reset();
-		GoogleIAB.reset();
-		IAP.reset();
-		AdMobAndroid.reset();
-		EtceteraAndroid.reset();
-		GoogleAnalyticsV3.reset();
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.reset();
-		I2.Loc.LocalizationManager.reset();
+		PlayGameServices.Reset();
+		GoogleIAB.Reset();
+		IAP.Reset();
+		AdMobAndroid.Reset();
+		EtceteraAndroid.Reset();
+		GoogleAnalyticsV3.Reset();
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Reset();
+		I2.Loc.LocalizationManager.Reset();
 		UnbiasedTime.timeAway = System.TimeSpan.Zero;
 	}
 }

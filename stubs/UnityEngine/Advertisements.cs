@@ -53,7 +53,7 @@ namespace UnityEngine.Advertisements
 			if (options != null && options.resultCallback != null)
 				options.resultCallback(ShowResult.Finished);
 		}
-		internal static void ResetState()
+		internal static void Reset()
 		{
 			isInitialized = false;
 			allowPrecache = true;

@@ -135,7 +135,7 @@ namespace UnityEngine
 		internal static int suppress;      // Instantiate is copying: nothing is woken
 		internal static bool pendingWake;  // objects were made while nothing could be woken
 		internal static int pendingLevel = -1;
-		private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+		private static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 
 		internal static bool Live(Component c)
 		{
@@ -211,7 +211,7 @@ namespace UnityEngine
 		// Scripts' messages: a method of that name (private ones too) with that many parameters, declared by the script.
 		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
 		{
-			(Type, string, int) key = (type, name, parameterCount);
+			Tuple<Type, string, int> key = Tuple.Create(type, name, parameterCount);
 			MethodInfo found;
 			if (!methods.TryGetValue(key, out found))
 			{

@@ -121,7 +121,7 @@ namespace UnityEngine
 		}
 		// Nothing to compile here.
 		public static void WarmupAllShaders() { }
-		internal static void ResetState() { shaders.Clear(); }
+		internal static void Reset() { shaders.Clear(); }
 	}
 
 	// Vertex and uv arrays; the getters give copies, as the engine does, so changes need assigning back.
@@ -287,7 +287,7 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static bool fog { get; set; }
-		internal static void ResetState() { fog = false; }
+		internal static void Reset() { fog = false; }
 	}
 
 	public static class QualitySettings
@@ -295,7 +295,7 @@ namespace UnityEngine
 		private static int level;
 		public static void SetQualityLevel(int index) { level = index; }
 		public static int GetQualityLevel() { return level; }
-		internal static void ResetState() { level = 0; }
+		internal static void Reset() { level = 0; }
 	}
 
 	// Editor drawing aids: nothing is drawn; the colour is kept.
@@ -310,12 +310,12 @@ namespace UnityEngine
 	{
 		internal static void Reset()
 		{
-			Shader.ResetState();
-			RenderSettings.ResetState();
-			QualitySettings.ResetState();
+			Shader.Reset();
+			RenderSettings.Reset();
+			QualitySettings.Reset();
 			Gizmos.color = Color.white;
-			UnityEngine.UI.Graphic.ResetState();
-			UnityEngine.Advertisements.Advertisement.ResetState();
+			UnityEngine.UI.Graphic.Reset();
+			UnityEngine.Advertisements.Advertisement.Reset();
 			AndroidJavaObject.calls.Clear();
 		}
 	}

@@ -51,7 +51,7 @@ namespace UnityEngine.UI
 				vbo.Add(v);
 			}
 		}
-		internal static void ResetState() { defaultGraphicMaterial = null; }
+		internal static void Reset() { defaultGraphicMaterial = null; }
 	}
 
 	public abstract class MaskableGraphic : Graphic

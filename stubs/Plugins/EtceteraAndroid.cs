@@ -1,5 +1,5 @@
 // Stand-in for the Etcetera plugin's local notifications (EtceteraAndroid, EtceteraAndroidManager): scheduled
-// notifications are kept by id until cancelled; the host delivers "the player opened a notification".
+// notifications are kept by id until cancelled; each schedule and cancel is printed as a line "[notifications] ...".
 using System;
 using System.Collections.Generic;
 
@@ -9,15 +9,9 @@ public static class EtceteraAndroid
 	{
 		public int id;
 		public long secondsFromNow;
-		public string title;
-		public string subtitle;
-		public string tickerText;
 		public string extraData;
-		public string smallIcon;
 	}
 
-	// Everything the game asked, in order, e.g. "scheduleNotification 86400 push1 -> 1", "cancelNotification 1".
-	public static readonly List<string> calls = new List<string>();
 	// Pending notifications by id.
 	public static readonly Dictionary<int, ScheduledNotification> scheduled = new Dictionary<int, ScheduledNotification>();
 
@@ -29,25 +23,20 @@ public static class EtceteraAndroid
 		ScheduledNotification notification = new ScheduledNotification();
 		notification.id = ++lastId;
 		notification.secondsFromNow = secondsFromNow;
-		notification.title = title;
-		notification.subtitle = subtitle;
-		notification.tickerText = tickerText;
 		notification.extraData = extraData;
-		notification.smallIcon = smallIcon;
 		scheduled[notification.id] = notification;
-		calls.Add("scheduleNotification " + secondsFromNow + " " + extraData + " -> " + notification.id);
+		Console.WriteLine("[notifications] scheduled #" + notification.id + " in " + secondsFromNow + " s: " + subtitle);
 		return notification.id;
 	}
 
 	public static void cancelNotification(int notificationId)
 	{
-		calls.Add("cancelNotification " + notificationId);
 		scheduled.Remove(notificationId);
+		Console.WriteLine("[notifications] cancelled #" + notificationId);
 	}
 
 	internal static void Reset()
 	{
-		calls.Clear();
 		scheduled.Clear();
 		lastId = 0;
 	}

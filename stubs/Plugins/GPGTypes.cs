@@ -1,6 +1,5 @@
 // Stand-in for the Play Games Services plugin's data types (GPGPlayerInfo, GPGQuest, GPGQuestMilestone, GPGSnapshot,
 // GPGSnapshotMetadata, GPGSnapshotConflictPolicy): plain holders of what the service hands the game.
-using System;
 
 public class GPGPlayerInfo
 {
@@ -23,8 +22,6 @@ public class GPGQuest
 
 public class GPGQuestMilestone
 {
-	public string questId;
-	public string milestoneId;
 	// The milestone's reward as the service's JSON text.
 	public string rewardData;
 }
@@ -35,11 +32,6 @@ public class GPGSnapshotMetadata
 	public string description;
 	// Increases with every save, so the newest snapshot has the highest value.
 	public long lastModifiedTimestamp;
-
-	internal GPGSnapshotMetadata copy()
-	{
-		return (GPGSnapshotMetadata)MemberwiseClone();
-	}
 }
 
 public class GPGSnapshot

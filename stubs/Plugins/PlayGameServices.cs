@@ -1,5 +1,5 @@
 // Stand-in for the Play Games Services plugin (PlayGameServices): a games service kept on this device, with a
-// local player who signs in, scores, events, achievements and saved-game snapshots, all in memory.
+// local player who signs in, scores, achievements and saved-game snapshots, all in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +10,6 @@ public static class PlayGameServices
 	public static readonly List<string> calls = new List<string>();
 	// Best score per leaderboard id.
 	public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-	// Total increments per event id.
-	public static readonly Dictionary<string, long> events = new Dictionary<string, long>();
 	// Unlocked achievement ids, in unlock order.
 	public static readonly List<string> achievements = new List<string>();
 	// Saved games by name (a test may remove one to make a later load fail).
@@ -76,15 +74,11 @@ public static class PlayGameServices
 		GPGManager.raiseUserSignedOut();
 	}
 
-	// The signed-in player (a copy), or null when nobody is signed in.
+	// The signed-in player, or null when nobody is signed in.
 	public static GPGPlayerInfo getLocalPlayerInfo()
 	{
 		calls.Add("getLocalPlayerInfo");
-		if (signedInPlayer == null)
-		{
-			return null;
-		}
-		return new GPGPlayerInfo(signedInPlayer.playerId, signedInPlayer.name, signedInPlayer.avatarUrl);
+		return signedInPlayer;
 	}
 
 	public static void unlockAchievement(string achievementId)
@@ -101,13 +95,6 @@ public static class PlayGameServices
 	public static void incrementEvent(string eventId, int steps)
 	{
 		calls.Add("incrementEvent " + eventId + " " + steps);
-		if (signedInPlayer == null)
-		{
-			return;
-		}
-		long total;
-		events.TryGetValue(eventId, out total);
-		events[eventId] = total + steps;
 	}
 
 	public static void submitScore(string leaderboardId, long score, string scoreTag)
@@ -183,7 +170,7 @@ public static class PlayGameServices
 		metadata.lastModifiedTimestamp = ++snapshotClock;
 		GPGSnapshot snapshot = new GPGSnapshot();
 		snapshot.metadata = metadata;
-		snapshot.snapshotData = data == null ? null : (byte[])data.Clone();
+		snapshot.snapshotData = data;
 		snapshot.hasDataAvailable = data != null && data.Length > 0;
 		snapshots[snapshotName] = snapshot;
 	}
@@ -203,11 +190,7 @@ public static class PlayGameServices
 		}
 		else
 		{
-			GPGSnapshot copy = new GPGSnapshot();
-			copy.metadata = saved.metadata.copy();
-			copy.snapshotData = saved.snapshotData == null ? null : (byte[])saved.snapshotData.Clone();
-			copy.hasDataAvailable = saved.hasDataAvailable;
-			GPGManager.raiseLoadSnapshotSucceeded(copy);
+			GPGManager.raiseLoadSnapshotSucceeded(saved);
 		}
 	}
 
@@ -225,7 +208,7 @@ public static class PlayGameServices
 		if (newest != null)
 		{
 			Console.WriteLine("[games] saved game chosen: " + newest.metadata.name);
-			GPGManager.raiseSnapshotListUserSelectedSnapshot(newest.metadata.copy());
+			GPGManager.raiseSnapshotListUserSelectedSnapshot(newest.metadata);
 		}
 		else if (allowAddButton)
 		{
@@ -249,11 +232,10 @@ public static class PlayGameServices
 	}
 
 	// Back to a fresh service: nobody signed in, nothing recorded or saved.
-	internal static void reset()
+	internal static void Reset()
 	{
 		calls.Clear();
 		scores.Clear();
-		events.Clear();
 		achievements.Clear();
 		snapshots.Clear();
 		signInFails = false;

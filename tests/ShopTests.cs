@@ -1,5 +1,5 @@
 // The menu's rewards and shops: daily bonus, free-car codes, starter pack, store, cloud save, coin counter, push and
-// quest rewards, free-car popup; then the rules they rest on.
+// quest rewards, free-car popup, garage, bonus game; then the rules they rest on.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -300,6 +300,102 @@ public class ShopTests : GameTest
 		Assert.Equal(2, viper.lastSelectedColor.index);
 		Assert.Equal(viper.index, Data.lastSelectedCarIndex);
 		Assert.Equal(new[] { true, false, true, false }, new[] { "village", "desert", "city", "winter" }.Select(Data.isLevelUnlocked));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void StoreGooglePlusOfferShowsTheCoinsAddedOnceSignedIn()
+	{
+		Data.offerGooglePlusCompleted = false;
+		PlayGameServices.signInFails = true;
+		Relaunch();
+		PlayGameServices.signInFails = false;
+		int coins = Data.coins;
+		string screen = Do("press Store", "press Free Coins", "press Google+");
+		Assert.Contains("Popup/Container/Message: Coins have been added to your account.", screen);
+		Assert.Equal(coins + OnlineSettings.instance.settings.offerGooglePlusCoins, Data.coins);
+		Assert.Contains("event Free Store/Earned Coins/Google+/" + OnlineSettings.instance.settings.offerGooglePlusCoins, GoogleAnalyticsV3.hits);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void GarageBrowsesBuysUpgradesAndCustomizesACarThatStaysSo()
+	{
+		string screen = Do("press Play Now", "press Next");
+		Assert.Contains("Garage/Container/Name: viper_gts", screen);
+		Assert.Contains("Garage/Container/Price: 45000", screen);
+		Assert.Contains("Popup/Container/Message: You don't have enough coins for this item.", Do("press Buy"));
+		Assert.False(Car("viper_gts").isPurchased);
+		Data.coins = 200000;
+		screen = Do("press OK", "press Buy");
+		Assert.Equal(155000, Data.coins);
+		Assert.True(Car("viper_gts").isPurchased);
+		Assert.Contains("Garage/Container/Owned: Owned", screen);
+		Assert.Contains("Upgrades/Upgrade Handling/Price: 4500", screen);
+		for (int level = 0; level < 6; level++)
+		{
+			screen = Do("press Upgrade Handling");
+		}
+		Assert.Equal(155000 - 4500 - 6700 - 9000 - 11200 - 13500 - 15700, Data.coins);
+		Assert.Contains("Stats/Handling: Handling: 135", screen);
+		Assert.Contains("Upgrades/Upgrade Handling/Price: Max", screen);
+		int coins = Data.coins;
+		Do("press Upgrade Handling");
+		Assert.Equal(coins, Data.coins);
+		Assert.Equal(6, Car("viper_gts").handlingUpgradeLevel);
+		Do("press Customize", "press Color 2", "press Select");
+		Assert.Equal(coins - 1000, Data.coins);
+		Relaunch();
+		screen = Do("press Play Now", "press Customize");
+		Assert.Contains("Garage/Container/Name: viper_gts", screen);
+		Assert.Equal(1, Car("viper_gts").lastSelectedColor.index);
+		Assert.DoesNotContain("BottomMenu/Color 2/Price", screen);
+		Assert.Contains("BottomMenu/Color 3/Price: 1000", screen);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void GarageRefusesAnUpgradeOrItemItCantPayForAndShowsAFreeCarsHours()
+	{
+		Data.coins = 900;
+		string screen = Do("press Play Now", "press Upgrade Max Speed");
+		Assert.Contains("Popup/Container/Message: You don't have enough coins for this upgrade.", screen);
+		screen = Do("press OK", "press Customize", "press Tire 2");
+		Assert.Contains("Popup/Container/Message: You don't have enough coins for this item.", screen);
+		Assert.Equal(900, Data.coins);
+		Assert.Equal(0, Car("golf_r4").maxSpeedUpgradeLevel);
+		Assert.Equal(0, Car("golf_r4").lastSelectedTire.index);
+		Data.setCarFreeUntil("audi_r8", Utilities.currentTimestamp + 7200);
+		screen = Do("press OK", "press Next", "press Next");
+		Assert.Contains("Garage/Container/Price: You can drive this car for free for 2 hours!", screen);
+		Assert.DoesNotContain("Garage/Container/Buy", screen);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void BonusGameSpinNeedsATicketAndPaysThePrizeItShows()
+	{
+		int coins = Data.coins;
+		string screen = Do("press Bonus Game", "press Spin");
+		Assert.Contains("Popup/Container/Message: You have no tickets left.", screen);
+		Assert.Equal(coins, Data.coins);
+		Assert.Equal(0, Data.tickets);
+		Data.tickets = 1;
+		screen = Do("press OK", "press Spin", "press Back");
+		Assert.Contains("BonusGame/Container/Tickets: Tickets: 0", screen);
+		Assert.True(MiniGameController.instance.isBusy);
+		string prize = Text(Do("wait 2"), "Popup/Container/Message");
+		Assert.False(MiniGameController.instance.isBusy);
+		int amount = int.Parse(prize.Split(' ')[0]);
+		if (prize.EndsWith(" coins"))
+		{
+			Assert.Equal(coins + amount, Data.coins);
+		}
+		else
+		{
+			Assert.Equal(prize, amount + " tickets");
+			Assert.Equal(amount, Data.tickets);
+		}
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -54,17 +54,17 @@ public static class GameScene
 	}
 
 	// A pedal or steer button: held from one press to the next (a player here has no finger to keep on it).
-	private static Image Hold(Transform parent, string label, UnityAction press, UnityAction release, System.Func<bool> isHeld = null)
+	private static void Hold(Transform parent, string label, UnityAction press, UnityAction release, System.Func<bool> isHeld = null)
 	{
 		bool held = false;
 		isHeld = isHeld ?? (() => held);
 		Button button = B.Button(parent, label, () => { held = !isHeld(); (held ? press : release)(); });
-		return button.gameObject.AddComponent<Image>();
+		button.gameObject.AddComponent<Image>();
 	}
 
 	private static CameraSettings Preset(CameraMode mode, float height, float offsetZ, float angle, float fov, bool fixedAngle, bool onCar, bool fog, float carRotation)
 	{
-		return new CameraSettings { name = mode.ToString().ToLower(), mode = mode, height = height, offsetZ = offsetZ, angle = angle, fov = fov, fixedAngle = fixedAngle, carDependentPosition = onCar, fog = fog, carRotationMultiplier = carRotation };
+		return new CameraSettings { mode = mode, height = height, offsetZ = offsetZ, angle = angle, fov = fov, fixedAngle = fixedAngle, carDependentPosition = onCar, fog = fog, carRotationMultiplier = carRotation };
 	}
 
 	// The chase camera (its angle eases from 28 down to 25.5 with speed), the hood camera at the car's own offsets,
@@ -115,7 +115,7 @@ public static class GameScene
 		foreach (AudioType type in System.Enum.GetValues(typeof(AudioType)))
 		{
 			string name = type.ToString().ToLower();
-			pools.Add(new AudioPool { name = name, type = type, clips = new[] { B.Clip(name + "_1", 1f), B.Clip(name + "_2", 1f) }, minInterval = 0.05f });
+			pools.Add(new AudioPool { type = type, clips = new[] { B.Clip(name + "_1", 1f), B.Clip(name + "_2", 1f) }, minInterval = 0.05f });
 		}
 		sound.pool = pools.ToArray();
 	}
@@ -171,8 +171,8 @@ public static class GameScene
 			text.enabled = false;
 		}
 		hud.nearPassPositions = new[] { new Vector2(240f, 220f), new Vector2(520f, 220f), new Vector2(760f, 220f), new Vector2(1040f, 220f) };
-		hud.gasPedalSprite = Hold(c, ScriptLocalization.gas, input.buttonGasPressed, input.buttonGasReleased, () => InputController.isGasPressed);
-		hud.brakePedalSprite = Hold(c, ScriptLocalization.brake, input.buttonBrakePressed, input.buttonBrakeReleased, () => InputController.isBrakePressed);
+		Hold(c, ScriptLocalization.gas, input.buttonGasPressed, input.buttonGasReleased, () => InputController.isGasPressed);
+		Hold(c, ScriptLocalization.brake, input.buttonBrakePressed, input.buttonBrakeReleased, () => InputController.isBrakePressed);
 		B.Button(c, "Pause", input.buttonPauseClicked);
 		B.Button(c, "Slow Motion", input.buttonSlowmotionClicked);
 		input.steerButtonsGO = B.Ui("steerButtons", c);
@@ -208,7 +208,6 @@ public static class GameScene
 			"highspeedPointsLabel", "highspeedCoinsLabel", "wrongLaneRowGO");
 		Under(over, over.wrongLaneRowGO.transform, "wronglanePointsLabel", "wronglaneCoinsLabel");
 		Under(over, c, "totalCoinsLabel", "newHighScore");
-		over.coinLabels = new[] { over.scoreCoinsLabel, over.distanceCoinsLabel, over.nearpassCoinsLabel, over.highspeedCoinsLabel, over.wronglaneCoinsLabel, over.totalCoinsLabel };
 		over.newHighScore.text = "NEW RECORD!";
 		over.newHighScore.enabled = false;
 		B.Button(c, "Restart", input.buttonRestartClicked);

@@ -36,7 +36,7 @@ public static class MenuScene
 		GameObject cameraGO = B.Node("MenuCamera");
 		cameraGO.tag = "MainCamera";
 		cameraGO.transform.rotation = Quaternion.Euler(2.33f, 327f, 0f);
-		Camera menuCamera = cameraGO.AddComponent<Camera>();
+		cameraGO.AddComponent<Camera>();
 		cameraGO.AddComponent<SunShafts>();
 		GarageCameraController orbit = B.Add<GarageCameraController>(cameraGO);
 		orbit.target = target;
@@ -72,14 +72,13 @@ public static class MenuScene
 
 		// The play-now screen.
 		MenuController menu = B.Script<MenuController>("MainMenu", canvas);
-		menu.menuCamera = menuCamera;
 		menu.logoGO = B.Ui("Logo", menu.transform);
 		menu.logoGroup = menu.logoGO.AddComponent<CanvasGroup>();
 		menu.logoRect = (RectTransform)menu.logoGO.transform;
 		menu.logoRect.anchoredPosition = new Vector2(0f, 80f);
 		B.Label(menu.logoGO.transform, "Title", "The Game");
 		Transform playNow = (menu.containerGO = B.Ui("PlayNow", menu.transform)).transform;
-		menu.playnowGO = B.Button(playNow, ScriptLocalization.playnow, menu.buttonPlaynowClicked).gameObject;
+		B.Button(playNow, ScriptLocalization.playnow, menu.buttonPlaynowClicked);
 		B.Button(playNow, ScriptLocalization.settings, menu.buttonSettingsClicked);
 		B.Button(playNow, "High Scores", menu.buttonHighScoresClicked);
 		B.Button(playNow, "Achievements", menu.buttonAchievementsClicked);
@@ -99,9 +98,7 @@ public static class MenuScene
 		Button dailyBonus = B.Button(menu.transform, ScriptLocalization.daily_bonus, menu.buttonDailyBonusClicked);
 		menu.dailyBonusIconGO = dailyBonus.gameObject;
 		menu.dailyBonusIcon = Icon(dailyBonus);
-		Button starterPack = B.Button(menu.transform, "Starter Pack", menu.buttonStarterPackClicked, false);
-		menu.starterPackIconGO = starterPack.gameObject;
-		menu.starterPackIcon = Icon(starterPack);
+		menu.starterPackIconGO = B.Button(menu.transform, "Starter Pack", menu.buttonStarterPackClicked, false).gameObject;
 
 		// Garage (car select) and its picture mode.
 		GarageController garage = B.Script<GarageController>("Garage", canvas);
@@ -242,7 +239,7 @@ public static class MenuScene
 
 	private static AudioPool Pool(AudioType type, float minInterval, params string[] clips)
 	{
-		return new AudioPool { name = type.ToString(), type = type, minInterval = minInterval, clips = Array.ConvertAll(clips, c => B.Clip(c, 0.5f)) };
+		return new AudioPool { type = type, minInterval = minInterval, clips = Array.ConvertAll(clips, c => B.Clip(c, 0.5f)) };
 	}
 
 	private static Image Icon(Button button)

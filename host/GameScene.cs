@@ -8,35 +8,34 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using B = Build;
 
 public static class GameScene
 {
 	private static readonly float[] lanes = { -5.25f, -1.75f, 1.75f, 5.25f };
 
-	public static void Build()
+	public static void build()
 	{
 		// The data controller lives in each scene unless the menu's came along.
 		if (Object.FindObjectOfType<DataController>() == null)
 		{
-			B.Script<DataController>("DataController");
+			Build.Script<DataController>("DataController");
 		}
-		B.Script<GameController>("GameController");
+		Build.Script<GameController>("GameController");
 		MainCamera();
 		Sounds();
 		ExtraTimes();
-		PlateRenderer plate = B.Add<PlateRenderer>(B.Node("PlateRenderer"));
+		PlateRenderer plate = Build.Add<PlateRenderer>(Build.Node("PlateRenderer"));
 		plate.transform.position = new Vector3(0f, -100f, 0f);
 		plate.plateCamera = plate.gameObject.AddComponent<Camera>();
 		plate.euMembers = new List<string> { "AT", "BE", "BG", "CY", "CZ", "DE", "DK", "EE", "ES", "FI", "FR", "GR", "HR", "HU", "IE", "IT", "LT", "LU", "LV", "MT", "NL", "PL", "PT", "RO", "SE", "SI", "SK" };
-		Transform canvas = B.Ui("Canvas").transform;
-		InputController input = B.Script<InputController>("InputController", canvas);
+		Transform canvas = Build.Ui("Canvas").transform;
+		InputController input = Build.Script<InputController>("InputController", canvas);
 		Hud(canvas, input);
 		Panels(canvas, input);
 		Dialogs.Settings(canvas);
 		Dialogs.Popup(canvas);
 		Dialogs.Loading(canvas);
-		B.WireAll();
+		Build.WireAll();
 	}
 
 	// Gives each named field of the script a new child of `parent` named after it, holding the field's component (a
@@ -47,7 +46,7 @@ public static class GameScene
 		foreach (string name in fields)
 		{
 			FieldInfo f = script.GetType().GetField(name);
-			go = B.Ui(name, parent);
+			go = Build.Ui(name, parent);
 			f.SetValue(script, f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(RectTransform) ? go.transform : (object)go.AddComponent(f.FieldType));
 		}
 		return go;
@@ -58,7 +57,7 @@ public static class GameScene
 	{
 		bool held = false;
 		isHeld = isHeld ?? (() => held);
-		Button button = B.Button(parent, label, () => { held = !isHeld(); (held ? press : release)(); });
+		Button button = Build.Button(parent, label, () => { held = !isHeld(); (held ? press : release)(); });
 		button.gameObject.AddComponent<Image>();
 	}
 
@@ -71,14 +70,14 @@ public static class GameScene
 	// the top camera, the orbit camera and the steep slow-motion view.
 	private static void MainCamera()
 	{
-		GameObject go = B.Node("Main Camera");
+		GameObject go = Build.Node("Main Camera");
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0f, 4.2f, -8f);
 		go.transform.eulerAngles = new Vector3(28f, 0f, 0f);
-		CameraController cameraController = B.Add<CameraController>(go);
+		CameraController cameraController = Build.Add<CameraController>(go);
 		cameraController.enabled = false;
 		cameraController.cam = go.AddComponent<Camera>();
-		cameraController.skyboxGO = B.Node("skybox", go.transform, false);
+		cameraController.skyboxGO = Build.Node("skybox", go.transform, false);
 		cameraController.skyboxGO.AddComponent<MeshRenderer>();
 		cameraController.starterAnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		cameraController.cameraNearLimit = -15f;
@@ -95,7 +94,7 @@ public static class GameScene
 
 	private static AudioSource Source(Component owner, string name)
 	{
-		AudioSource source = B.Node(name, owner.transform).AddComponent<AudioSource>();
+		AudioSource source = Build.Node(name, owner.transform).AddComponent<AudioSource>();
 		source.loop = true;
 		source.playOnAwake = false;
 		return source;
@@ -104,18 +103,18 @@ public static class GameScene
 	// A pool of two clips for each sound the race plays.
 	private static void Sounds()
 	{
-		SoundController sound = B.Add<SoundController>(B.Node("SoundController"));
+		SoundController sound = Build.Add<SoundController>(Build.Node("SoundController"));
 		sound.enabled = false;
 		sound.audioCarEngine = Source(sound, "audioCarEngine");
 		sound.audioCarBrake = Source(sound, "audioCarBrake");
-		sound.audioCarBrake.clip = B.Clip("brake", 1f);
+		sound.audioCarBrake.clip = Build.Clip("brake", 1f);
 		sound.audioMusic = Source(sound, "audioMusic");
-		sound.musicSounds = new[] { B.Clip("race_music_1", 150f), B.Clip("race_music_2", 150f) };
+		sound.musicSounds = new[] { Build.Clip("race_music_1", 150f), Build.Clip("race_music_2", 150f) };
 		List<AudioPool> pools = new List<AudioPool>();
 		foreach (AudioType type in System.Enum.GetValues(typeof(AudioType)))
 		{
 			string name = type.ToString().ToLower();
-			pools.Add(new AudioPool { type = type, clips = new[] { B.Clip(name + "_1", 1f), B.Clip(name + "_2", 1f) }, minInterval = 0.05f });
+			pools.Add(new AudioPool { type = type, clips = new[] { Build.Clip(name + "_1", 1f), Build.Clip(name + "_2", 1f) }, minInterval = 0.05f });
 		}
 		sound.pool = pools.ToArray();
 	}
@@ -123,13 +122,13 @@ public static class GameScene
 	// The time-attack strips: a stretchable mesh each, parked behind the start until placed.
 	private static void ExtraTimes()
 	{
-		ExtraTimeController extra = B.Add<ExtraTimeController>(B.Node("ExtraTimeController"));
+		ExtraTimeController extra = Build.Add<ExtraTimeController>(Build.Node("ExtraTimeController"));
 		extra.enabled = false;
 		extra.lanePositions = lanes;
 		extra.extraTimes = new List<ExtraTime>();
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject strip = B.Node("extraTime" + i, extra.transform);
+			GameObject strip = Build.Node("extraTime" + i, extra.transform);
 			strip.transform.position = new Vector3(0f, 0f, -2000f);
 			strip.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "extraTime", vertices = new Vector3[12], uv = new Vector2[12] };
 			strip.AddComponent<MeshRenderer>();
@@ -143,14 +142,14 @@ public static class GameScene
 	// glass, and the controls (pedals, pause, slow motion, and the steering widget of each control mode).
 	private static void Hud(Transform canvas, InputController input)
 	{
-		InGameController hud = B.Script<InGameController>("InGameController", canvas);
+		InGameController hud = Build.Script<InGameController>("InGameController", canvas);
 		hud.enabled = false;
-		hud.container = B.Ui("HUD", hud.transform);
+		hud.container = Build.Ui("HUD", hud.transform);
 		Transform c = hud.container.transform;
 		Under(hud, c, "distanceBGSprite", "distanceAmountLabel", "distanceUnitLabel", "timeLeftBGSprite", "timeLeftAmountLabel", "timeLeftBGMask", "extraTimeAnimationSprite",
 			"scoreBG", "scoreLabel", "scoreMultiplierBG", "scoreMultiplierLabel", "scoreMultiplierPercent", "speedAmountLabel", "timerLabel");
 		hud.distanceUnitLabel.text = "KM";
-		B.Label(c, "speedUnitLabel", "KM/H");
+		Build.Label(c, "speedUnitLabel", "KM/H");
 		hud.timeLeftBGMask.enabled = hud.extraTimeAnimationSprite.enabled = hud.timerLabel.enabled = false;
 		hud.scoreMultiplierBG.enabled = hud.scoreMultiplierLabel.enabled = hud.scoreMultiplierPercent.enabled = false;
 		Under(hud, c, "brokenGlassLeftGO", "brokenGlassRightGO", "notificationForHighSpeedGO", "notificationForWrongLaneGO");
@@ -164,7 +163,7 @@ public static class GameScene
 		Under(hud, hud.notificationForWrongLaneGO.transform, "notificationForWrongLaneText");
 		Under(hud, c, "nearPassContainer");
 		hud.nearPassContainer.sizeDelta = new Vector2(1280f, 720f);
-		hud.nearPassTexts = B.Many<Text>(hud.nearPassContainer, "nearPassText", 4);
+		hud.nearPassTexts = Build.Many<Text>(hud.nearPassContainer, "nearPassText", 4);
 		foreach (Text text in hud.nearPassTexts)
 		{
 			text.gameObject.AddComponent<Shadow>();
@@ -173,65 +172,65 @@ public static class GameScene
 		hud.nearPassPositions = new[] { new Vector2(240f, 220f), new Vector2(520f, 220f), new Vector2(760f, 220f), new Vector2(1040f, 220f) };
 		Hold(c, ScriptLocalization.gas, input.buttonGasPressed, input.buttonGasReleased, () => InputController.isGasPressed);
 		Hold(c, ScriptLocalization.brake, input.buttonBrakePressed, input.buttonBrakeReleased, () => InputController.isBrakePressed);
-		B.Button(c, "Pause", input.buttonPauseClicked);
-		B.Button(c, "Slow Motion", input.buttonSlowmotionClicked);
-		input.steerButtonsGO = B.Ui("steerButtons", c);
+		Build.Button(c, "Pause", input.buttonPauseClicked);
+		Build.Button(c, "Slow Motion", input.buttonSlowmotionClicked);
+		input.steerButtonsGO = Build.Ui("steerButtons", c);
 		Hold(input.steerButtonsGO.transform, "Left", input.buttonLeftPressed, input.buttonLeftReleased);
 		Hold(input.steerButtonsGO.transform, "Right", input.buttonRightPressed, input.buttonRightReleased);
-		input.steeringWheelGO = B.Ui("steeringWheel", c);
+		input.steeringWheelGO = Build.Ui("steeringWheel", c);
 		input.steeringWheelGO.AddComponent<Camera>();
 		SteeringWheel wheel = input.steeringWheelGO.AddComponent<SteeringWheel>();
-		wheel.wheelTransform = B.Node("wheel", input.steeringWheelGO.transform).transform;
+		wheel.wheelTransform = Build.Node("wheel", input.steeringWheelGO.transform).transform;
 		wheel.wheelTransform.localPosition = new Vector3(0f, 0f, 5f);
-		input.joystickGO = B.Ui("joystick", c);
-		B.Ui("stick", input.joystickGO.transform).AddComponent<Image>();
+		input.joystickGO = Build.Ui("joystick", c);
+		Build.Ui("stick", input.joystickGO.transform).AddComponent<Image>();
 	}
 
 	// Pause, game over, free-ride settings and the tutorials, each closed.
 	private static void Panels(Transform canvas, InputController input)
 	{
-		PauseController pause = B.Script<PauseController>("PauseController", canvas);
-		Transform c = (pause.container = B.Ui("Pause", pause.transform, false)).transform;
-		B.Label(c, "title", ScriptLocalization.paused);
+		PauseController pause = Build.Script<PauseController>("PauseController", canvas);
+		Transform c = (pause.container = Build.Ui("Pause", pause.transform, false)).transform;
+		Build.Label(c, "title", ScriptLocalization.paused);
 		Under(pause, c, "scorePointsLabel", "distancePointsLabel", "nearpassPointsLabel", "highspeedPointsLabel", "wrongLaneRowGO");
 		Under(pause, pause.wrongLaneRowGO.transform, "wronglanePointsLabel");
-		B.Button(c, "Resume", input.buttonResumeClicked);
-		B.Button(c, "Restart", input.buttonRestartClicked);
-		B.Button(c, ScriptLocalization.settings, input.buttonSettingsClicked);
-		B.Button(c, "Home", input.buttonHomeClicked);
+		Build.Button(c, "Resume", input.buttonResumeClicked);
+		Build.Button(c, "Restart", input.buttonRestartClicked);
+		Build.Button(c, ScriptLocalization.settings, input.buttonSettingsClicked);
+		Build.Button(c, "Home", input.buttonHomeClicked);
 
-		GameOverController over = B.Script<GameOverController>("GameOverController", canvas);
+		GameOverController over = Build.Script<GameOverController>("GameOverController", canvas);
 		over.enabled = false;
-		c = (over.container = B.Ui("GameOver", over.transform, false)).transform;
-		B.Label(c, "title", ScriptLocalization.gameover);
+		c = (over.container = Build.Ui("GameOver", over.transform, false)).transform;
+		Build.Label(c, "title", ScriptLocalization.gameover);
 		Under(over, c, "scorePointsLabel", "scoreCoinsLabel", "distancePointsLabel", "distanceCoinsLabel", "nearpassPointsLabel", "nearpassCoinsLabel",
 			"highspeedPointsLabel", "highspeedCoinsLabel", "wrongLaneRowGO");
 		Under(over, over.wrongLaneRowGO.transform, "wronglanePointsLabel", "wronglaneCoinsLabel");
 		Under(over, c, "totalCoinsLabel", "newHighScore");
 		over.newHighScore.text = "NEW RECORD!";
 		over.newHighScore.enabled = false;
-		B.Button(c, "Restart", input.buttonRestartClicked);
-		B.Button(c, "High Scores", input.buttonHighScoresClicked);
-		B.Button(c, "Home", input.buttonHomeClicked);
+		Build.Button(c, "Restart", input.buttonRestartClicked);
+		Build.Button(c, "High Scores", input.buttonHighScoresClicked);
+		Build.Button(c, "Home", input.buttonHomeClicked);
 
-		FreeModeSettingsController free = B.Script<FreeModeSettingsController>("FreeModeSettingsController", canvas);
-		c = (free.container = B.Ui("FreeMode", free.transform, false)).transform;
-		B.Label(c, "title", ScriptLocalization.freeride);
+		FreeModeSettingsController free = Build.Script<FreeModeSettingsController>("FreeModeSettingsController", canvas);
+		c = (free.container = Build.Ui("FreeMode", free.transform, false)).transform;
+		Build.Label(c, "title", ScriptLocalization.freeride);
 		Under(free, c, "densitySlider", "speedSlider");
-		B.Label(free.densitySlider.transform, "Label", ScriptLocalization.density);
-		B.Label(free.speedSlider.transform, "Label", "Traffic speed");
+		Build.Label(free.densitySlider.transform, "Label", ScriptLocalization.density);
+		Build.Label(free.speedSlider.transform, "Label", "Traffic speed");
 		free.densitySlider.onValueChanged.AddListener(free.densityChanged);
 		free.speedSlider.onValueChanged.AddListener(free.speedChanged);
-		B.Button(c, ScriptLocalization.startgame, free.buttonCloseClicked);
+		Build.Button(c, ScriptLocalization.startgame, free.buttonCloseClicked);
 
-		TutorialController tutorial = B.Script<TutorialController>("TutorialController", canvas);
+		TutorialController tutorial = Build.Script<TutorialController>("TutorialController", canvas);
 		string[] texts = { ScriptLocalization.tutorialcontrols, ScriptLocalization.tutorialhighspeed, ScriptLocalization.tutorialslowmotion };
 		GameObject[] panels = { Under(tutorial, tutorial.transform, "controlsPanel"), Under(tutorial, tutorial.transform, "highSpeedPanel"), Under(tutorial, tutorial.transform, "slowMotionPanel") };
 		for (int i = 0; i < panels.Length; i++)
 		{
 			panels[i].SetActive(false);
-			B.Label(panels[i].transform, "message", texts[i]);
-			B.Button(panels[i].transform, ScriptLocalization.ok, tutorial.buttonCloseClicked);
+			Build.Label(panels[i].transform, "message", texts[i]);
+			Build.Button(panels[i].transform, ScriptLocalization.ok, tutorial.buttonCloseClicked);
 		}
 	}
 }

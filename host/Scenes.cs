@@ -6,7 +6,7 @@ public static class Scenes
 	public static void Register()
 	{
 		Prefabs.Register();
-		EngineHost.RegisterScene("mainmenu", MenuScene.Build);
-		EngineHost.RegisterScene("game", GameScene.Build);
+		EngineHost.RegisterScene("mainmenu", MenuScene.build);
+		EngineHost.RegisterScene("game", GameScene.build);
 	}
 }

@@ -12,17 +12,17 @@ public static class Build
 {
 	private static readonly List<Component> scripts = new List<Component>();
 
-	public static GameObject Node(string name, Transform parent = null, bool active = true)
+	public static GameObject node(string name, Transform parent = null, bool active = true)
 	{
-		return Place(new GameObject(name), parent, active);
+		return place(new GameObject(name), parent, active);
 	}
 
-	public static GameObject Ui(string name, Transform parent = null, bool active = true)
+	public static GameObject ui(string name, Transform parent = null, bool active = true)
 	{
-		return Place(new GameObject(name, typeof(RectTransform)), parent, active);
+		return place(new GameObject(name, typeof(RectTransform)), parent, active);
 	}
 
-	private static GameObject Place(GameObject go, Transform parent, bool active)
+	private static GameObject place(GameObject go, Transform parent, bool active)
 	{
 		if (parent != null)
 		{
@@ -32,46 +32,46 @@ public static class Build
 		return go;
 	}
 
-	// A game script on its own object; its unset references are filled by Wire.
-	public static T Script<T>(string name, Transform parent = null, bool active = true) where T : Component
+	// A game script on its own object; its unset references are filled by wire.
+	public static T script<T>(string name, Transform parent = null, bool active = true) where T : Component
 	{
-		return Add<T>(Ui(name, parent, active));
+		return add<T>(ui(name, parent, active));
 	}
 
-	public static T Add<T>(GameObject go) where T : Component
+	public static T add<T>(GameObject go) where T : Component
 	{
 		T c = go.AddComponent<T>();
 		scripts.Add(c);
 		return c;
 	}
 
-	public static Text Label(Transform parent, string name, string text)
+	public static Text label(Transform parent, string name, string text)
 	{
-		Text label = Ui(name, parent).AddComponent<Text>();
-		label.text = text;
-		return label;
+		Text component = ui(name, parent).AddComponent<Text>();
+		component.text = text;
+		return component;
 	}
 
-	public static Button Button(Transform parent, string label, UnityAction onClick, bool active = true)
+	public static Button button(Transform parent, string caption, UnityAction onClick, bool active = true)
 	{
-		GameObject go = Ui(label, parent, active);
-		Label(go.transform, "Label", label);
-		Button button = go.AddComponent<Button>();
-		button.onClick.AddListener(onClick);
-		return button;
+		GameObject go = ui(caption, parent, active);
+		label(go.transform, "Label", caption);
+		Button component = go.AddComponent<Button>();
+		component.onClick.AddListener(onClick);
+		return component;
 	}
 
-	public static T[] Many<T>(Transform parent, string name, int count) where T : Component
+	public static T[] many<T>(Transform parent, string name, int count) where T : Component
 	{
 		T[] items = new T[count];
 		for (int i = 0; i < count; i++)
 		{
-			items[i] = Ui(name + i, parent).AddComponent<T>();
+			items[i] = ui(name + i, parent).AddComponent<T>();
 		}
 		return items;
 	}
 
-	public static AudioClip Clip(string name, float length = 2f)
+	public static AudioClip clip(string name, float length = 2f)
 	{
 		return new AudioClip(name, length);
 	}
@@ -79,16 +79,16 @@ public static class Build
 	// Fills every script made since the last call: unset engine references get a child named after the field,
 	// unset references to game scripts get the scene's one, unset arrays, lists and serializable classes an empty one,
 	// as the editor's serializer gives them.
-	public static void WireAll()
+	public static void wireAll()
 	{
 		foreach (Component c in scripts.ToArray())
 		{
-			Wire(c);
+			wire(c);
 		}
 		scripts.Clear();
 	}
 
-	private static void Wire(Component c)
+	private static void wire(Component c)
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
@@ -111,24 +111,24 @@ public static class Build
 			}
 			else if (t == typeof(GameObject))
 			{
-				f.SetValue(c, Ui(f.Name, c.transform));
+				f.SetValue(c, ui(f.Name, c.transform));
 			}
 			else if (typeof(Component).IsAssignableFrom(t) && t.Assembly != typeof(Build).Assembly && !t.IsAbstract)
 			{
 				if (t.Assembly == typeof(GameController).Assembly)
 				{
-					f.SetValue(c, Find(t));
+					f.SetValue(c, find(t));
 				}
 				else
 				{
-					GameObject child = Ui(f.Name, c.transform);
+					GameObject child = ui(f.Name, c.transform);
 					f.SetValue(c, t == typeof(Transform) || t == typeof(RectTransform) ? child.transform : child.AddComponent(t));
 				}
 			}
 		}
 	}
 
-	private static Component Find(Type t)
+	private static Component find(Type t)
 	{
 		foreach (GameObject go in EngineHost.SceneObjects())
 		{

@@ -14,7 +14,7 @@ public static class Player
 	public const float step = 1f / 30f;
 
 	// Runs one line; returns false for quit.
-	public static bool Do(string line)
+	public static bool perform(string line)
 	{
 		string[] words = line.Trim().Split(' ', 2);
 		string rest = words.Length > 1 ? words[1].Trim() : "";
@@ -25,13 +25,13 @@ public static class Player
 			case "quit":
 				return false;
 			case "wait":
-				EngineHost.Run(Number(rest), step);
+				EngineHost.Run(number(rest), step);
 				return true;
 			case "tap":
-				Tap(rest);
+				tap(rest);
 				break;
 			case "press":
-				Button button = Buttons().LastOrDefault(b => LabelOf(b).Equals(rest, StringComparison.OrdinalIgnoreCase));
+				Button button = buttons().LastOrDefault(b => labelOf(b).Equals(rest, StringComparison.OrdinalIgnoreCase));
 				if (button == null)
 				{
 					throw new ArgumentException("no active button labelled " + rest);
@@ -45,13 +45,13 @@ public static class Player
 				Input.SetKey(key, false);
 				break;
 			case "click":
-				EngineHost.Click(Named(rest));
+				EngineHost.Click(named(rest));
 				break;
 			case "touch":
-				Touch(rest);
+				touch(rest);
 				break;
 			case "tilt":
-				Input.acceleration = new Vector3(Number(rest), 0f, -1f);
+				Input.acceleration = new Vector3(number(rest), 0f, -1f);
 				break;
 			case "type":
 				InputField field = EngineHost.SceneObjects().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<InputField>()).LastOrDefault(f => f != null);
@@ -65,11 +65,11 @@ public static class Player
 				}
 				break;
 			case "send":
-				Send(rest);
+				send(rest);
 				break;
 			case "away":
-				UnbiasedTime.timeAway += TimeSpan.FromSeconds(Number(rest));
-				EngineHost.Away(Number(rest));
+				UnbiasedTime.timeAway += TimeSpan.FromSeconds(number(rest));
+				EngineHost.Away(number(rest));
 				break;
 			default:
 				throw new ArgumentException("unknown action " + words[0]);
@@ -78,7 +78,7 @@ public static class Player
 		return true;
 	}
 
-	public static string Screen()
+	public static string screen()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject go in EngineHost.SceneObjects())
@@ -86,34 +86,34 @@ public static class Player
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.enabled && go.activeInHierarchy && text.text.Length > 0)
 			{
-				sb.Append(PathOf(go.transform)).Append(": ").AppendLine(text.text.Replace("\n", " / "));
+				sb.Append(pathOf(go.transform)).Append(": ").AppendLine(text.text.Replace("\n", " / "));
 			}
 		}
 		return sb.ToString();
 	}
 
-	public static IEnumerable<Button> Buttons()
+	public static IEnumerable<Button> buttons()
 	{
 		return EngineHost.SceneObjects().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Button>()).Where(b => b != null);
 	}
 
-	public static string LabelOf(Button button)
+	public static string labelOf(Button button)
 	{
 		Text label = button.GetComponentInChildren<Text>();
 		return label != null ? label.text : button.name;
 	}
 
-	private static string PathOf(Transform t)
+	private static string pathOf(Transform t)
 	{
-		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		return t.parent == null ? t.name : pathOf(t.parent) + "/" + t.name;
 	}
 
-	private static float Number(string s)
+	private static float number(string s)
 	{
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	private static GameObject Named(string name)
+	private static GameObject named(string name)
 	{
 		GameObject go = EngineHost.SceneObjects().LastOrDefault(o => o.name == name && o.activeInHierarchy);
 		if (go == null)
@@ -124,16 +124,16 @@ public static class Player
 	}
 
 	// tap Type.method [arg]: a UI handler on the scene's component of that type (or a static one).
-	private static void Tap(string rest)
+	private static void tap(string rest)
 	{
 		string[] parts = rest.Split(' ', 2);
 		int dot = parts[0].LastIndexOf('.');
 		Type type = typeof(GameController).Assembly.GetType(parts[0].Substring(0, dot), true);
-		Call(type, parts[0].Substring(dot + 1), parts.Length > 1 ? parts[1] : null);
+		call(type, parts[0].Substring(dot + 1), parts.Length > 1 ? parts[1] : null);
 	}
 
 	// send OBJECT method [arg]: a native plugin's message, to a GameObject's scripts, or to a plugin's delivery method.
-	private static void Send(string rest)
+	private static void send(string rest)
 	{
 		string[] parts = rest.Split(' ', 3);
 		GameObject go = EngineHost.SceneObjects().LastOrDefault(o => o.name == parts[0]);
@@ -143,10 +143,10 @@ public static class Player
 			go.SendMessage(parts[1], arg);
 			return;
 		}
-		Call(typeof(PlayGameServices).Assembly.GetType(parts[0], true), parts[1], arg);
+		call(typeof(PlayGameServices).Assembly.GetType(parts[0], true), parts[1], arg);
 	}
 
-	private static void Call(Type type, string name, string arg)
+	private static void call(Type type, string name, string arg)
 	{
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.Where(m => m.Name == name).OrderBy(m => m.GetParameters().Length).First();
@@ -172,14 +172,14 @@ public static class Player
 
 	// touch X Y [DX DY] [X2 Y2 DX2 DY2]: fingers down at screen points, moved by the deltas, for one frame;
 	// touch up: every finger lifted.
-	private static void Touch(string rest)
+	private static void touch(string rest)
 	{
 		if (rest == "up")
 		{
 			Input.SetTouches();
 			return;
 		}
-		float[] n = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+		float[] n = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(number).ToArray();
 		List<Touch> touches = new List<Touch>();
 		for (int i = 0; i + 1 < n.Length; i += 4)
 		{

@@ -7,17 +7,17 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Scenes.Register();
+		Scenes.register();
 		EngineHost.Start();
 		EngineHost.Run(3f, Player.step);
-		Console.Write(Player.Screen());
+		Console.Write(Player.screen());
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
 			Console.WriteLine("> " + line);
 			try
 			{
-				if (!Player.Do(line))
+				if (!Player.perform(line))
 				{
 					break;
 				}
@@ -26,7 +26,7 @@ public static class Program
 			{
 				Console.WriteLine("! " + (e.InnerException ?? e).Message);
 			}
-			Console.Write(Player.Screen());
+			Console.Write(Player.screen());
 		}
 	}
 }

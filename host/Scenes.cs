@@ -3,9 +3,9 @@ using UnityEngine;
 
 public static class Scenes
 {
-	public static void Register()
+	public static void register()
 	{
-		Prefabs.Register();
+		Prefabs.register();
 		EngineHost.RegisterScene("mainmenu", MenuScene.build);
 		EngineHost.RegisterScene("game", GameScene.build);
 	}

@@ -42,10 +42,10 @@ public abstract class GameTest : IDisposable
 
 	private static string Launch()
 	{
-		Scenes.Register();
+		Scenes.register();
 		EngineHost.Start();
 		EngineHost.Run(3f, Player.step);
-		return Player.Screen();
+		return Player.screen();
 	}
 
 	// Runs the player's lines and returns the screen.
@@ -53,9 +53,9 @@ public abstract class GameTest : IDisposable
 	{
 		foreach (string line in lines)
 		{
-			Player.Do(line);
+			Player.perform(line);
 		}
-		return Player.Screen();
+		return Player.screen();
 	}
 
 	public void Dispose()

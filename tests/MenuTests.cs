@@ -29,7 +29,7 @@ public class MenuTests : GameTest
 		Assert.Equal("push5", EtceteraAndroid.scheduled[Data.pushID5].extraData);
 		Assert.Contains("screen Main Menu [cd1=GYRO, cd2=BACK]", GoogleAnalyticsV3.hits);
 		Assert.Contains("authenticate", PlayGameServices.calls);
-		Assert.Contains("SignIn/UserInfo/Name: Racer", Player.Screen());
+		Assert.Contains("SignIn/UserInfo/Name: Racer", Player.screen());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -87,7 +87,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void PlayNowScreenShowsBadgesAndBackAsksBeforeQuitting()
 	{
-		Assert.DoesNotContain("FreeTicket", Player.Screen());
+		Assert.DoesNotContain("FreeTicket", Player.screen());
 		Data.tickets = 1;
 		string screen = Do("wait 0.1");
 		Assert.Contains("PlayNow/Bonus Game/FreeTicket: Free Ticket", screen);
@@ -262,7 +262,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void SignInAndOutShowNameOrSignInButton()
 	{
-		Assert.Contains("SignIn/UserInfo/Name: Racer", Player.Screen());
+		Assert.Contains("SignIn/UserInfo/Name: Racer", Player.screen());
 		string screen = Do("press Settings", "press Sign Out");
 		Assert.Contains("signOut", PlayGameServices.calls);
 		Assert.Contains("SignIn/Sign In/Label: Sign In", screen);

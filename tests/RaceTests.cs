@@ -80,7 +80,7 @@ public class RaceTests : GameTest
 		Assert.Contains("controlsPanel/message: Tilt your phone", screen);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(TrafficController.instance.enabled);
-		Player.Buttons().Last(b => Player.LabelOf(b) == "OK").onClick.Invoke();
+		Player.buttons().Last(b => Player.labelOf(b) == "OK").onClick.Invoke();
 		List<string> counts = new List<string>();
 		for (int i = 0; i < 60; i++)
 		{
@@ -93,7 +93,7 @@ public class RaceTests : GameTest
 			Assert.Equal(timer.text == "GO" ? GameStatus.INGAME : GameStatus.STARTING, GameController.gameStatus);
 		}
 		Assert.Equal(new[] { "3", "2", "1", "GO" }, counts);
-		Assert.DoesNotContain("timerLabel", Player.Screen());
+		Assert.DoesNotContain("timerLabel", Player.screen());
 		Assert.True(TrafficController.instance.enabled);
 		Assert.False(DataController.instance.shouldDisplayTutorialForControls);
 		Assert.Empty(EngineHost.Exceptions);

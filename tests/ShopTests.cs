@@ -105,7 +105,7 @@ public class ShopTests : GameTest
 		Assert.DoesNotContain("ForFriend/Key/", screen);
 		Do("press OK", "press Enter a Key");
 		Assert.Equal("Please check your internet connection and try again.", Submit("ABCDEF"));
-		Assert.Contains("ForSelf/Key/Done/Label: Done", Player.Screen());
+		Assert.Contains("ForSelf/Key/Done/Label: Done", Player.screen());
 		Assert.Equal(0, Data.codes);
 		Assert.Empty(EngineHost.Exceptions);
 	}

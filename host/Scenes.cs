@@ -3,10 +3,10 @@ using UnityEngine;
 
 public static class Scenes
 {
-	public static void Register()
+	public static void register()
 	{
-		Prefabs.Register();
-		EngineHost.RegisterScene("mainmenu", MenuScene.Build);
-		EngineHost.RegisterScene("game", GameScene.Build);
+		Prefabs.register();
+		EngineHost.RegisterScene("mainmenu", MenuScene.build);
+		EngineHost.RegisterScene("game", GameScene.build);
 	}
 }

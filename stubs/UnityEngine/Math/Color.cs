@@ -33,7 +33,12 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			return other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+			if (!(other is Color))
+			{
+				return false;
+			}
+			Color c = (Color)other;
+			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
 		}
 	}
 }

@@ -62,7 +62,12 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			return other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+			if (!(other is Vector3))
+			{
+				return false;
+			}
+			Vector3 v = (Vector3)other;
+			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
 		}
 
 		public override string ToString()

@@ -166,14 +166,19 @@ public class GarageController : MonoBehaviour
 		accelerationLabel.text = ScriptLocalization.acceleration + ": " + Mathf.RoundToInt(car.upgradedAcceleration);
 		handlingLabel.text = ScriptLocalization.handling + ": " + Mathf.RoundToInt(car.upgradedHandling);
 		brakingLabel.text = ScriptLocalization.braking + ": " + Mathf.RoundToInt(car.upgradedBraking);
-		upgradeMaxSpeedPriceLabel.text = car.maxSpeedUpgradeLevel < car.maxSpeedMaxUpgrades ? car.upgradeMaxSpeedPrice.ToString() : ScriptLocalization.maxreached;
-		upgradeAccelerationPriceLabel.text = car.accelerationUpgradeLevel < car.accelerationMaxUpgrades ? car.upgradeAccelerationPrice.ToString() : ScriptLocalization.maxreached;
-		upgradeHandlingPriceLabel.text = car.handlingUpgradeLevel < car.handlingMaxUpgrades ? car.upgradeHandlingPrice.ToString() : ScriptLocalization.maxreached;
-		upgradeBrakingPriceLabel.text = car.brakingUpgradeLevel < car.brakingMaxUpgrades ? car.upgradeBrakingPrice.ToString() : ScriptLocalization.maxreached;
+		upgradeMaxSpeedPriceLabel.text = upgradePriceText(car.maxSpeedUpgradeLevel, car.maxSpeedMaxUpgrades, car.upgradeMaxSpeedPrice);
+		upgradeAccelerationPriceLabel.text = upgradePriceText(car.accelerationUpgradeLevel, car.accelerationMaxUpgrades, car.upgradeAccelerationPrice);
+		upgradeHandlingPriceLabel.text = upgradePriceText(car.handlingUpgradeLevel, car.handlingMaxUpgrades, car.upgradeHandlingPrice);
+		upgradeBrakingPriceLabel.text = upgradePriceText(car.brakingUpgradeLevel, car.brakingMaxUpgrades, car.upgradeBrakingPrice);
 
 		updateItemLabels(colorPriceLabels, car.availableColors);
 		updateItemLabels(decalPriceLabels, car.availableDecals);
 		updateItemLabels(tirePriceLabels, car.availableTires);
+	}
+
+	private string upgradePriceText(int level, int maxUpgrades, int price)
+	{
+		return level < maxUpgrades ? price.ToString() : ScriptLocalization.maxreached;
 	}
 
 	private void updateItemLabels(Text[] labels, GarageItem[] items)

@@ -33,6 +33,14 @@ public class MenuTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	[Fact]
+	public void OpeningTheGameFromANotificationLogsItsClick()
+	{
+		Do("send EtceteraAndroidManager deliverNotificationOpened push1");
+		Assert.Contains("event Push/Clicked/push1", GoogleAnalyticsV3.hits);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
 	// Launches 2 sign in with the dialog, later ones silently, none after a refusal; old notifications are replaced.
 	[Theory]
 	[InlineData(1, false, "authenticate")]

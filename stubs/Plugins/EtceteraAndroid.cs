@@ -1,5 +1,6 @@
 // Stand-in for the Etcetera plugin's local notifications (EtceteraAndroid, EtceteraAndroidManager): scheduled
-// notifications are kept by id until cancelled; each schedule and cancel is printed as a line "[notifications] ...".
+// notifications are kept by id until cancelled; each schedule and cancel is printed as a line "[notifications] ...";
+// the host delivers the player opening the game from a notification.
 using System;
 using System.Collections.Generic;
 
@@ -46,4 +47,13 @@ public static class EtceteraAndroidManager
 {
 	// Raised with the notification's extra data when the player opens the game from a notification.
 	public static event Action<string> notificationReceivedEvent;
+
+	// Host: the player opened the game from the notification that carries extraData.
+	public static void deliverNotificationOpened(string extraData)
+	{
+		if (notificationReceivedEvent != null)
+		{
+			notificationReceivedEvent(extraData);
+		}
+	}
 }

@@ -99,6 +99,7 @@ public class ApplicationController : MonoBehaviour
 	private void OnDisable()
 	{
 		GoogleIABManager.billingSupportedEvent -= this.billingSupported;
+		GoogleIABManager.queryInventorySucceededEvent -= this.queryInventorySucceeded;
 		GPGManager.authenticationSucceededEvent -= this.authenticationSucceeded;
 		GPGManager.authenticationFailedEvent -= this.authenticationFailed;
 		GPGManager.userSignedOutEvent -= this.userSignedOut;
@@ -176,7 +177,7 @@ public class ApplicationController : MonoBehaviour
 				coinPackWithID.price = skuInfos[i].price;
 				coinPackWithID.title = skuInfos[i].title;
 				coinPackWithID.currency = skuInfos[i].priceCurrencyCode;
-				coinPackWithID.priceDouble = skuInfos[i].priceAmountMicros / 1000000L;
+				coinPackWithID.priceDouble = skuInfos[i].priceAmountMicros / 1000000.0;
 				coinPackWithID.description = skuInfos[i].description;
 			}
 		}

@@ -1,6 +1,7 @@
 // The menu's rewards and shops: daily bonus, free-car codes, starter pack, store, cloud save, coin counter, push and
 // quest rewards, free-car popup, garage, bonus game; then the rules they rest on.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
@@ -157,11 +158,15 @@ public class ShopTests : GameTest
 		Assert.DoesNotContain("Loading...", screen);
 		Assert.Equal(coins, Data.coins);
 		GoogleIAB.testPurchaseSucceeds = true;
+		// The store's listing for one pack, as the billing service answers an inventory query.
+		GoogleSkuInfo listing = new GoogleSkuInfo { productId = "coinpack2", title = "Bag of Coins", price = "$4.99", priceCurrencyCode = "USD", priceAmountMicros = 4990000 };
+		typeof(GoogleIABManager).GetMethod("raiseQueryInventorySucceeded", BindingFlags.NonPublic | BindingFlags.Static)
+			.Invoke(null, new object[] { new List<GooglePurchase>(), new List<GoogleSkuInfo> { listing } });
 		screen = Do("press OK", "press $4.99", "wait 1");
 		Assert.Equal(coins + 45000, Data.coins);
 		Assert.Contains("TopBar/Coins: " + (coins + 45000).ToString("N0"), screen);
 		Assert.Equal(new[] { "coinpack2" }, GoogleIAB.consumedProducts);
-		Assert.Contains(GoogleAnalyticsV3.hits, h => h.StartsWith("item GPA.") && h.Contains("(coinpack2, COIN) 4.99 $"));
+		Assert.Contains(GoogleAnalyticsV3.hits, h => h.StartsWith("item GPA.") && h.Contains("(coinpack2, COIN) 4.99 USD"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

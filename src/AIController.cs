@@ -259,7 +259,7 @@ public class AIController : MonoBehaviour
         {
             float elapsedTime = Time.time - laneChangeMovementBeginTime;
             float newX = trafficController.lanePositions[currentLaneIndex];
-            if (newX < previousLanePosition)
+            if (_canBlink && newX < previousLanePosition)
             {
                 if ((elapsedTime % (blinkerDuration * 2)) < blinkerDuration)
                 {
@@ -272,7 +272,7 @@ public class AIController : MonoBehaviour
                         blinkerLeft.enabled = false;
                 }
             }
-            else
+            else if (_canBlink)
             {
                 if ((elapsedTime % (blinkerDuration * 2)) < blinkerDuration)
                 {
@@ -292,8 +292,11 @@ public class AIController : MonoBehaviour
             yield return null;
         }
 
-        blinkerLeft.enabled = false;
-        blinkerRight.enabled = false;
+        if (_canBlink)
+        {
+            blinkerLeft.enabled = false;
+            blinkerRight.enabled = false;
+        }
     }
 
     public Rect rect

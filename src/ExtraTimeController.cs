@@ -43,9 +43,10 @@ public class ExtraTimeController : MonoBehaviour {
 
 		foreach(ExtraTime et in this.extraTimes)
 		{
-			// Parks every strip far behind the start so none overlaps the car until it is placed
-			// again.
+			// Parks every strip far behind the start, and rebuilds its rect there, so none overlaps
+			// the car until it is placed again.
 			et.transform.position = new Vector3(0.0f, 0.0f, -2000.0f);
+			et.changeSize(et.length);
 		}
 	}
 	

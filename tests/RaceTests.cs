@@ -149,6 +149,23 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void TrafficCarWithoutBlinkersChangesLaneNearThePlayer()
+	{
+		foreach (GameObject prefab in ((GameObject)Resources.Load("General/TrafficControllerLow")).GetComponent<TrafficController>().carPrefabs)
+		{
+			AIController model = prefab.GetComponent<AIController>();
+			model.blinkerLeft = model.blinkerRight = null;
+		}
+		Race("One Way");
+		AIController ai = Place(TrafficController.instance.lanePositions[0], 40f, Car.currentSpeed);
+		ai.currentLaneIndex = 0;
+		ai.willSwitchLane = true;
+		Do("wait 3.5");
+		Assert.Equal(TrafficController.instance.lanePositions[1], ai.aiTransform.position.x, 1);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void NearPassesScoreHundredTimesTheMultiplierWhichResetsFourSecondsAfterTheLast()
 	{
 		Race("One Way");
@@ -239,8 +256,10 @@ public class RaceTests : GameTest
 	[Fact]
 	public void HighSpeedAndSlowMotionTutorialsShowOnce()
 	{
-		DataController.instance.shouldDisplayTutorialForHighSpeed = DataController.instance.shouldDisplayTutorialForSlowMotion = true;
-		Do("press Play Now", "press Select", "press Village", "press One Way", "press OK", "wait 1.5");
+		// Closing the controls tutorial leaves the other two for the next launch.
+		Do("press Play Now", "press Select", "press Village", "press One Way", "press OK");
+		Relaunch();
+		Assert.DoesNotContain("controlsPanel", Do("press Play Now", "press Select", "press Village", "press One Way", "wait 1.6"));
 		Car.currentSpeed = 110f;
 		Assert.Contains("highSpeedPanel/message", Do("press Gas"));
 		Assert.Equal(0f, Time.timeScale);
@@ -302,6 +321,9 @@ public class RaceTests : GameTest
 		Assert.True(InGameController.instance.extraTimeAnimationSprite.enabled);
 		Do("wait 2");
 		Assert.False(InGameController.instance.extraTimeAnimationSprite.enabled);
+		// A restart parks the strip behind the start: driving again over where it lay adds no time.
+		Do("press Pause", "press Restart", "press Yes", "wait 2");
+		Assert.False(GameController.isInExtraTime);
 		GameController.timeAttackLeftTime = 11.2f;
 		Do("wait 0.5");
 		Assert.True(Played(AudioType.UI_CLOCK));

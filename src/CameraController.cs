@@ -156,10 +156,10 @@ public class CameraController : MonoBehaviour
 
         while (Time.time < begin + 3f)
         {
-            // The curve is sampled on 0..1 over the 3 seconds, sweeping the offset from 10 down to
-            // 0.
+            // The curve is sampled on 0..1 over the 3 seconds, sweeping the offset from where it
+            // began down to 0.
             float zOffsetEaser = starterAnimationCurve.Evaluate(((Time.time - begin) / 3f));
-            this.animationZOffset = Mathf.Lerp(10f, 0f, zOffsetEaser);
+            this.animationZOffset = Mathf.Lerp(zOffsetBegin, 0f, zOffsetEaser);
             yield return null;
         }
 

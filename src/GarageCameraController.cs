@@ -55,7 +55,7 @@ public class GarageCameraController : MonoBehaviour {
 	{
 		if ( newQuality >= 2 )
 		{
-			GetComponent<SunShafts>().enabled = false;
+			GetComponent<SunShafts>().enabled = true;
 		}
 		else
 		{

@@ -17,7 +17,7 @@ public class InGameController : MonoBehaviour
     public static event screenTimerEndedHandler screenTimerEnded;
     public static event screenTimerBeganHandler screenTimerBegan;
 
-    public Color nearPassColor = new Color(117, 206, 130, 255);
+    public Color nearPassColor = new Color(117f/255, 206f/255, 130f/255, 1);
     #endregion
 
     #region Public Inspector Variables
@@ -421,6 +421,8 @@ public class InGameController : MonoBehaviour
             timerLabel.rectTransform.localScale = Vector3.Lerp(startScale, finalScale, (Time.realtimeSinceStartup - begin) / duration2);
             yield return false;
         }
+
+        begin = Time.realtimeSinceStartup;
 
         while (Time.realtimeSinceStartup < begin + duration1)
         {

@@ -588,6 +588,8 @@ public class MenuController : MonoBehaviour
             logoGroup.alpha = Mathf.SmoothStep(startAlpha, endAlpha, (Time.time - startTime) / duration);
             yield return new WaitForEndOfFrame();
         }
+        logoRect.anchoredPosition = new Vector2(endX, 80);
+        logoGroup.alpha = endAlpha;
         playNowAnimationEnumerator = null;
     }
     public void buttonHighScoresClicked()

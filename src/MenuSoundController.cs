@@ -7,6 +7,7 @@ public class MenuSoundController : MonoBehaviour
     public AudioSource menuMusicSource, miniGameMusicSource;
     public AudioPool[] pool;
     private Dictionary<AudioType, AudioPool> audioList;
+    private IEnumerator miniGameMusicFadeEnumerator;
 
     public static MenuSoundController instance;
 
@@ -97,6 +98,11 @@ public class MenuSoundController : MonoBehaviour
     }
     public static void startMiniGameMusic()
     {
+        if (instance.miniGameMusicFadeEnumerator != null)
+        {
+            instance.StopCoroutine(instance.miniGameMusicFadeEnumerator);
+            instance.miniGameMusicFadeEnumerator = null;
+        }
         // Set again because a fade-out may have left the volume at or near zero.
         instance.miniGameMusicSource.volume = DataController.instance.musicVolume;
         instance.miniGameMusicSource.Play();
@@ -105,7 +111,8 @@ public class MenuSoundController : MonoBehaviour
     {
         if (shouldFade)
         {
-            instance.StartCoroutine(instance.fadeOutMiniGameMusic());
+            instance.miniGameMusicFadeEnumerator = instance.fadeOutMiniGameMusic();
+            instance.StartCoroutine(instance.miniGameMusicFadeEnumerator);
         }
         else
         {

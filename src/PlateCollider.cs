@@ -20,7 +20,7 @@ public class PlateCollider : MonoBehaviour
     private void OnMouseUp () {
         // Only a press released within 0.3 s counts as a click; a longer hold, such as a drag,
         // does not raise plateClicked.
-        if ((Time.time - clickStartedTime) < 0.3f)
+        if ((Time.time - clickStartedTime) < 0.3f && plateClicked != null)
         {
             plateClicked();
         }

@@ -105,7 +105,7 @@ public class StoreController : MonoBehaviour {
 		}
 
 
-		if((OnlineSettings.instance.settings.offerVideoCoins < 0) || (!Advertisement.isReady())) {
+		if((OnlineSettings.instance.settings.offerVideoCoins < 1) || (!Advertisement.isReady())) {
 			hideOffer(offerVideo);
 		}
 		else {

@@ -22,7 +22,7 @@ public class RaceTests : GameTest
 		}
 		UnityEngine.Random.seed = 7;
 		((GameObject)Resources.Load("General/TrafficControllerLow")).GetComponent<TrafficController>().maxAICount = traffic;
-		return Do("press Play Now", "press Select", "press Village", "press " + mode, "wait 1.5");
+		return Do("press Play Now", "press Select", "press Village", "press " + mode, "wait 1.6");
 	}
 
 	// An AI car of the pool put at x, `gap` between bumpers ahead of the player (behind if negative, alongside if 0).

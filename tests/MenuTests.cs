@@ -1,4 +1,4 @@
-// The main menu's jobs (GAPS.md section 7) and the rules they rest on.
+// The main menu's jobs and the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The race scene's jobs (GAPS.md section 7, game side) and the rules they rest on.
+// The race scene's jobs and the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -421,14 +421,14 @@ public class CarController : MonoBehaviour {
         float aiSpeed = aiController.speed;
         float relativeSpeed = currentSpeed - aiSpeed;
 
-        bool isLeftOrRightLane = aiController.isSameDirection;
+        bool isSameDirection = aiController.isSameDirection;
 
         if (GameController.carStatus != CarStatus.NORMAL || GameController.gameStatus != GameStatus.INGAME)
         {
             return;
         }
 
-        if (!isLeftOrRightLane || (relativeSpeed >= 35f && !aiController.isCrashed))
+        if (!isSameDirection || (relativeSpeed >= 35f && !aiController.isCrashed))
         {
             GameController.instance.playerMadeCrash();
             CameraController.instance.shakeCamera(currentSpeed);
@@ -867,7 +867,7 @@ public class CarController : MonoBehaviour {
 			shadowGameTransform.eulerAngles = new Vector3(0, carTransform.eulerAngles.y, 0);
 			shadowGameTransform.position = new Vector3(shadowXOffset + carTransform.position.x, 0, carTransform.position.z);
 			checkRoadCollission();
-			soundController.setCarEngineSoundPitch((float)currentRPM / maxRPM + 1 + cachedCarData.enginePitchModifier);
+			soundController.setCarEngineSoundPitch(currentRPM / maxRPM + 1 + cachedCarData.enginePitchModifier);
 			handleSkid();
 			
 			if (ApplicationController.gameType == GameType.STANDARD && ApplicationController.laneType == LaneType.TWOLANES)

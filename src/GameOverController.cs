@@ -293,12 +293,12 @@ public class GameOverController : MonoBehaviour {
 		{
 			// Each row counts up over 0.5 s, starting 0.2 s after the row above; Lerp clamps t, so
 			// rows not yet started show +0. The total counts over the whole 1.3 s.
-			scoreCoinsLabel.text = "+" + Mathf.Lerp( 0, (float)scoreCoins, (Time.time - coinAnimationStartTime -0.0f) / 0.5f ).ToString( "0" );
-			distanceCoinsLabel.text = "+" + Mathf.Lerp( 0, (float)distanceCoins, (Time.time - coinAnimationStartTime -0.2f) / 0.5f ).ToString( "0" );
-			nearpassCoinsLabel.text = "+" + Mathf.Lerp( 0, (float)nearpassCoins, (Time.time - coinAnimationStartTime -0.4f) / 0.5f ).ToString( "0" );
-			highspeedCoinsLabel.text = "+" + Mathf.Lerp( 0, (float)highspeedCoins, (Time.time - coinAnimationStartTime -0.6f) / 0.5f ).ToString( "0" );
-			wronglaneCoinsLabel.text = "+" + Mathf.Lerp( 0, (float)wronglaneCoins, (Time.time - coinAnimationStartTime -0.8f) / 0.5f ).ToString( "0" );
-			totalCoinsLabel.text = "+" + Mathf.Lerp( 0, (float)totalCoins, (Time.time - coinAnimationStartTime -0.0f) / 1.3f ).ToString( "0" );
+			scoreCoinsLabel.text = "+" + Mathf.Lerp( 0, scoreCoins, (Time.time - coinAnimationStartTime -0.0f) / 0.5f ).ToString( "0" );
+			distanceCoinsLabel.text = "+" + Mathf.Lerp( 0, distanceCoins, (Time.time - coinAnimationStartTime -0.2f) / 0.5f ).ToString( "0" );
+			nearpassCoinsLabel.text = "+" + Mathf.Lerp( 0, nearpassCoins, (Time.time - coinAnimationStartTime -0.4f) / 0.5f ).ToString( "0" );
+			highspeedCoinsLabel.text = "+" + Mathf.Lerp( 0, highspeedCoins, (Time.time - coinAnimationStartTime -0.6f) / 0.5f ).ToString( "0" );
+			wronglaneCoinsLabel.text = "+" + Mathf.Lerp( 0, wronglaneCoins, (Time.time - coinAnimationStartTime -0.8f) / 0.5f ).ToString( "0" );
+			totalCoinsLabel.text = "+" + Mathf.Lerp( 0, totalCoins, (Time.time - coinAnimationStartTime -0.0f) / 1.3f ).ToString( "0" );
 		}
 	}
 

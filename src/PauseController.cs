@@ -21,7 +21,7 @@ public class PauseController : MonoBehaviour
 			{
                 // Finds the controller lazily, in case another script asks for it before this
                 // Start runs.
-                _instance = FindObjectOfType<PauseController> () as PauseController;
+                _instance = FindObjectOfType<PauseController> ();
 			}
 			return _instance;
 		}

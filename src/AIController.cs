@@ -171,8 +171,7 @@ public class AIController : MonoBehaviour
 
 		if (frontCar != null)
 		{
-			float otherCarSpeed = frontCar.speed;
-			if (otherCarSpeed < speed)
+			if (frontCar.speed < speed)
 			{
                 float distance;
                 if (isSameDirection)
@@ -384,8 +383,8 @@ public class AIController : MonoBehaviour
 
             if (_canBlink)
             {
-                float timeLeft = Time.time - signalsBeginTime;
-                if ((timeLeft % (blinkerDuration * 2)) < blinkerDuration)
+                float elapsedTime = Time.time - signalsBeginTime;
+                if ((elapsedTime % (blinkerDuration * 2)) < blinkerDuration)
                 {
                     blinkerLeft.enabled = true;
                     blinkerRight.enabled = true;

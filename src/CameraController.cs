@@ -174,8 +174,8 @@ public class CameraController : MonoBehaviour
         // Both values scale with speed over 160; at speed 80 the ratio is 0.5, giving intensity
         // 0.5 and duration 0.4 after clamping.
         float intensity = Mathf.Clamp(carSpeed / 160f, .1f, 1f);
-        float time = Mathf.Clamp(carSpeed / 160f, .2f, .4f);
-		StartCoroutine(shakeCameraAnim(intensity, time));
+        float duration = Mathf.Clamp(carSpeed / 160f, .2f, .4f);
+		StartCoroutine(shakeCameraAnim(intensity, duration));
     }
 
     public IEnumerator shakeCameraAnim(float intensity, float duration)
@@ -185,7 +185,6 @@ public class CameraController : MonoBehaviour
         {
 			Vector3 startPos = this.shakePosition;
             Vector3 endPos = new Vector3(UnityEngine.Random.Range(-.2f, .2f) * intensity, UnityEngine.Random.Range(-.2f, .2f) * intensity, 0f);
-            float innerStartTime = Time.time;
             float innerEndTime = Time.time + .04f;
             while (Time.time < innerEndTime)
 			{

@@ -66,27 +66,27 @@ public class CloudSaveData
 			carData.accelerationUpgradeLevel = car.accelerationUpgradeLevel;
 			carData.handlingUpgradeLevel = car.handlingUpgradeLevel;
 			carData.unlockedColors = new List<int>();
-			foreach(var data in car.availableColors)
+			foreach(var color in car.availableColors)
 			{
-				if(DataController.instance.isGarageItemPurchased(carData.model, data))
+				if(DataController.instance.isGarageItemPurchased(carData.model, color))
 				{
-					carData.unlockedColors.Add(data.index);
+					carData.unlockedColors.Add(color.index);
 				}
 			}
 			carData.unlockedDecals = new List<int>();
-			foreach(var data in car.availableDecals)
+			foreach(var decal in car.availableDecals)
 			{
-				if(DataController.instance.isGarageItemPurchased(carData.model, data))
+				if(DataController.instance.isGarageItemPurchased(carData.model, decal))
 				{
-					carData.unlockedDecals.Add(data.index);
+					carData.unlockedDecals.Add(decal.index);
 				}
 			}
 			carData.unlockedTires = new List<int>();
-			foreach(var data in car.availableTires)
+			foreach(var tire in car.availableTires)
 			{
-				if(DataController.instance.isGarageItemPurchased(carData.model, data))
+				if(DataController.instance.isGarageItemPurchased(carData.model, tire))
 				{
-					carData.unlockedTires.Add(data.index);
+					carData.unlockedTires.Add(tire.index);
 				}
 			}
 			result.cars.Add(carData);
@@ -115,8 +115,7 @@ public class CloudSaveData
 		// Json.NET serializes public fields by name. Renaming a field breaks reading saves that
 		// were written before the rename.
 		string jsonData = JsonConvert.SerializeObject(this);
-		var result = System.Text.Encoding.UTF8.GetBytes(jsonData);
-		return result;
+		return System.Text.Encoding.UTF8.GetBytes(jsonData);
 	}
 
 	public void reload()
@@ -191,8 +190,7 @@ public class CloudSaveData
 		string jsonData = System.Text.Encoding.UTF8.GetString(bytes);
 		// Fields missing from older saves keep their defaults, and missing lists stay null, which
 		// makes the loops in reload throw.
-		var result = JsonConvert.DeserializeObject<CloudSaveData>(jsonData);
-		return result;
+		return JsonConvert.DeserializeObject<CloudSaveData>(jsonData);
 	}
 }
 

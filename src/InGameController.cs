@@ -209,8 +209,7 @@ public class InGameController : MonoBehaviour
     #region Public Methods
     public static string GarbageFreeString(StringBuilder sb )
     {
-        string str =(string)sb.GetType().GetField("_str", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sb);
-        return str;
+        return (string)sb.GetType().GetField("_str", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sb);
     }
 
     public void hideMultiplier()
@@ -405,7 +404,7 @@ public class InGameController : MonoBehaviour
         timerLabel.enabled = true;
 
         timerLabel.text = "3";
-        timerLabel.color = new Color32(66, 139, 55, 255);
+        timerLabel.color = startColor;
         timerLabel.rectTransform.localScale = startScale;
         while (Time.realtimeSinceStartup < begin + duration1)
         {

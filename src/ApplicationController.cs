@@ -50,11 +50,11 @@ public class ApplicationController : MonoBehaviour
 
 	public static CarData getCarWithModel(string model)
 	{
-		foreach (CarData current in ApplicationController.instance.cars)
+		foreach (CarData car in ApplicationController.instance.cars)
 		{
-			if (current.model == model)
+			if (car.model == model)
 			{
-				return current;
+				return car;
 			}
 		}
 		return null;
@@ -163,22 +163,22 @@ public class ApplicationController : MonoBehaviour
 
 	private void queryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skuInfos)
 	{
-		string[] array = new string[purchases.Count];
+		string[] productIds = new string[purchases.Count];
 		for (int i = 0; i < purchases.Count; i++)
 		{
-			array[i] = purchases[i].productId;
+			productIds[i] = purchases[i].productId;
 		}
-		GoogleIAB.consumeProducts(array);
+		GoogleIAB.consumeProducts(productIds);
 		for (int i = 0; i < skuInfos.Count; i++)
 		{
-			CoinPackData coinPackWithID = OnlineSettings.getCoinPackWithID(skuInfos[i].productId);
-			if (coinPackWithID != null)
+			CoinPackData coinPack = OnlineSettings.getCoinPackWithID(skuInfos[i].productId);
+			if (coinPack != null)
 			{
-				coinPackWithID.price = skuInfos[i].price;
-				coinPackWithID.title = skuInfos[i].title;
-				coinPackWithID.currency = skuInfos[i].priceCurrencyCode;
-				coinPackWithID.priceDouble = skuInfos[i].priceAmountMicros / 1000000.0;
-				coinPackWithID.description = skuInfos[i].description;
+				coinPack.price = skuInfos[i].price;
+				coinPack.title = skuInfos[i].title;
+				coinPack.currency = skuInfos[i].priceCurrencyCode;
+				coinPack.priceDouble = skuInfos[i].priceAmountMicros / 1000000.0;
+				coinPack.description = skuInfos[i].description;
 			}
 		}
 		if (ApplicationController.pricesChanged != null)
@@ -304,10 +304,10 @@ public class ApplicationController : MonoBehaviour
 
 		FacebookAndroid.init(false);
 
-		GameObject obj = Instantiate(analyticsPrefab) as GameObject;
-		DontDestroyOnLoad(obj);
-		obj.name = "GAv3";
-		analytics = obj.GetComponent<GoogleAnalyticsV3>();
+		GameObject analyticsObject = Instantiate(analyticsPrefab) as GameObject;
+		DontDestroyOnLoad(analyticsObject);
+		analyticsObject.name = "GAv3";
+		analytics = analyticsObject.GetComponent<GoogleAnalyticsV3>();
 
 		analytics.androidTrackingCode = OnlineSettings.instance.settings.analyticsPropertyID;
 		analytics.IOSTrackingCode = OnlineSettings.instance.settings.analyticsPropertyID;
@@ -399,9 +399,9 @@ public class ApplicationController : MonoBehaviour
     }
     private void registerForPushNotifications()
     {
-        using (AndroidJavaClass androidPopup = new AndroidJavaClass("mobi.garnodor.pushcampaigns.PushHelper"))
+        using (AndroidJavaClass pushHelper = new AndroidJavaClass("mobi.garnodor.pushcampaigns.PushHelper"))
         {
-            androidPopup.CallStatic("init", this.gameObject.name);
+            pushHelper.CallStatic("init", this.gameObject.name);
         }
     }
 }

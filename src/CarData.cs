@@ -77,10 +77,10 @@ public class CarData
 	{
 		get
 		{
-			int index = DataController.instance.getLastSelectedColorForCar(model);
+			int colorIndex = DataController.instance.getLastSelectedColorForCar(model);
 			// The stored index is used without a bounds check. It must stay inside
 			// availableColors, or this throws.
-			return availableColors[index];
+			return availableColors[colorIndex];
 		}
 		set
 		{
@@ -91,8 +91,8 @@ public class CarData
 	{
 		get
 		{
-			int index = DataController.instance.getLastSelectedDecalForCar(model);
-			return availableDecals[index];
+			int decalIndex = DataController.instance.getLastSelectedDecalForCar(model);
+			return availableDecals[decalIndex];
 		}
 		set
 		{
@@ -103,8 +103,8 @@ public class CarData
 	{
 		get
 		{
-			int index = DataController.instance.getLastSelectedTiresForCar(model);
-			return availableTires[index];
+			int tireIndex = DataController.instance.getLastSelectedTiresForCar(model);
+			return availableTires[tireIndex];
 		}
 		set
 		{

@@ -33,9 +33,9 @@ public class ExtraTime : MonoBehaviour {
 	{
 		this.length = newLength;
 		this.carController = CarController.instance;
-		Mesh newMesh = this.gameObject.GetComponent<MeshFilter>().mesh;
-		Vector3[] vertices = newMesh.vertices;
-		Vector2[] uv = newMesh.uv;
+		Mesh mesh = this.gameObject.GetComponent<MeshFilter>().mesh;
+		Vector3[] vertices = mesh.vertices;
+		Vector2[] uv = mesh.uv;
 		
 		for(int index = 0; index < vertices.Length; index++)
 		{
@@ -49,12 +49,12 @@ public class ExtraTime : MonoBehaviour {
 				uv[index].y = 0.25f * newLength;
 		}
 		
-		newMesh.vertices = vertices;
-		newMesh.uv = uv;
+		mesh.vertices = vertices;
+		mesh.uv = uv;
 
 		// Bounds are not updated from the vertices on their own. Without this the stretched part
 		// could be culled.
-		newMesh.RecalculateBounds();
+		mesh.RecalculateBounds();
 		// The rect lies in the x/z plane, so its height is the length along the road: x ±
 		// halfWidth, from z to z + newLength.
 		this.rect = new Rect(this.transform.position.x-this.halfWidth, this.transform.position.z, this.halfWidth*2, newLength);

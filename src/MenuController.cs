@@ -648,8 +648,8 @@ public class MenuController : MonoBehaviour
         LoadingController.display();
         StartCoroutine(hideLoadingController());
         AndroidJavaClass bridge = new AndroidJavaClass("mobi.garnodor.plusone.PlusHelper");
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         // The Java call has to run on the Android UI thread, so it goes through runOnUiThread.
         activity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
             bridge.CallStatic("plusOne", "https://market.android.com/details?id=mobi.garnodor.racingfever");

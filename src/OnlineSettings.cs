@@ -48,12 +48,12 @@ public class OnlineSettings : MonoBehaviour
         if (settingsJSON != String.Empty)
         {
             try {
-                SettingsData _settings = JsonConvert.DeserializeObject<SettingsData>(settingsJSON);
+                SettingsData cachedSettings = JsonConvert.DeserializeObject<SettingsData>(settingsJSON);
                 // A cached copy older than the versionCode built into the scene is dropped, so an
                 // app update with newer defaults is not overridden by stale prefs.
-                if (_settings.versionCode >= settings.versionCode)
+                if (cachedSettings.versionCode >= settings.versionCode)
                 {
-                    settings = _settings;
+                    settings = cachedSettings;
                 } else {
                     ObscuredPrefs.DeleteKey("settings");
                 }
@@ -91,7 +91,7 @@ public class OnlineSettings : MonoBehaviour
     {
         if (instance != null && instance.settings != null && instance.settings.coinPacks != null)
         {
-            return instance.settings.coinPacks.Find(i => i.id == id);
+            return instance.settings.coinPacks.Find(pack => pack.id == id);
         } else {
             return null;
         }

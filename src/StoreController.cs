@@ -245,7 +245,7 @@ public class StoreController : MonoBehaviour {
 		GoogleIABManager.purchaseFailedEvent -= trackFailedPurchase;
 	}
 
-	private void trackFailedPurchase(string message, int i) {
+	private void trackFailedPurchase(string message, int response) {
 		ApplicationController.analytics.LogEvent(new EventHitBuilder().SetEventCategory("Paid Store")
 		                                         .SetEventAction("Purchase Failed")
 		                                         .SetEventLabel(message));

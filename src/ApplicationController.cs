@@ -79,7 +79,7 @@ public class ApplicationController : MonoBehaviour
 			this.init();
 		}
 
-        analytics.LogScreen(new AppViewHitBuilder().SetScreenName("Main Menu").SetCustomDimension(1, DataController.instance.controlMode.ToString()).SetCustomDimension(2, DataController.instance.cameraMode.ToString()));
+        analytics.LogScreen(new AppViewHitBuilder().SetScreenName("Main Menu").SetCustomDimension(Constants.analyticsDimensionControl, DataController.instance.controlMode.ToString()).SetCustomDimension(Constants.analyticsDimensionCamera, DataController.instance.cameraMode.ToString()));
 	}
 	
 	private void OnEnable()

@@ -657,17 +657,17 @@ public class DataController : MonoBehaviour
             // The count is taken from ApplicationController's car list, which includes "golf_r4"
             // and cars on a free period, so owning 3, 5 or 8 cars in that sense queues each tier,
             // and all queued ones are unlocked together below.
-            if (getPurchasedCarCount() >= 3)
+            if (getPurchasedCarCount() >= Constants.achievementRichieRichBronzeCount)
             {
                 Achievements.prepareAchievementForUnlock("YOUR_ACHIEVEMENT_ID_SHOW_ROOM");
             }
 
-            if (getPurchasedCarCount() >= 5)
+            if (getPurchasedCarCount() >= Constants.achievementRichieRichSilverCount)
             {
                 Achievements.prepareAchievementForUnlock("YOUR_ACHIEVEMENT_ID_VALLEY_OF_TRUST");
             }
 
-            if (getPurchasedCarCount() >= 8)
+            if (getPurchasedCarCount() >= Constants.achievementRichieRichGoldCount)
             {
                 Achievements.prepareAchievementForUnlock("YOUR_ACHIEVEMENT_ID_WHERE_NO_MAN_HAS_GONE_BEFORE");
             }

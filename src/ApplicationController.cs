@@ -133,7 +133,7 @@ public class ApplicationController : MonoBehaviour
             int duration = int.Parse(info["freeDuration"].ToString());
             int currentUtcTime = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             int endtime = duration + currentUtcTime;
-            int hours = Mathf.RoundToInt((float)duration / 3600f);
+            int hours = Mathf.RoundToInt(duration / 3600f);
             DataController.instance.setCarFreeUntil(carModel, endtime);
 
             FreeCarPopupController.display(carModel, hours);
@@ -391,7 +391,7 @@ public class ApplicationController : MonoBehaviour
             int duration = Convert.ToInt32(info["freeDuration"]);
             int currentUtcTime = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
             int endtime = duration + currentUtcTime;
-            int hours = Mathf.RoundToInt((float)duration / 3600f);
+            int hours = Mathf.RoundToInt(duration / 3600f);
             DataController.instance.setCarFreeUntil(carModel, endtime);
 
             FreeCarPopupController.display(carModel, hours);

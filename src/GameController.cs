@@ -267,7 +267,7 @@ public class GameController : MonoBehaviour {
 			Time.timeScale = 0;
 			FreeModeSettingsController.display();
 		} else {
-			if ( (int)InputController.instance.controlMode == 0 && DataController.instance.shouldDisplayTutorialForControls)
+			if ( InputController.instance.controlMode == ControlMode.GYRO && DataController.instance.shouldDisplayTutorialForControls)
 			{
 				Time.timeScale = 0;
 				TutorialController.displayControls();
